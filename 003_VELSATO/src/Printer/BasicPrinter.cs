@@ -43,7 +43,7 @@ namespace VELSATO.Printer
 
         protected DataRingBuffer           Answer;
 
-        private bool                       _MessageToStateHandler;
+        protected bool                     _MessageToStateHandler;
         protected bool                     _PrintWithoutErase;
         protected List<PrintArea>          _ListPrintArea;
         protected List<BasicPrinterBitmap> _ListBitmap;
@@ -1586,6 +1586,51 @@ namespace VELSATO.Printer
         }
 
         /// <summary>
+        /// command of SetPrinterDefinitionBitsExt, followed by one raw byte
+        /// </summary>
+        public const string CMD_SET_DEFINITION_BITS_EXT = "%OE";
+        /// <summary>
+        /// command of GetPrinterDefinitionBitsExt, answered with one raw byte
+        /// </summary>
+        public const string CMD_GET_DEFINITION_BITS_EXT = "%oE";
+
+        /// <summary>
+        /// legt erweiterte Status-Bits fest
+        /// </summary>
+        /// <param name="bValue"> value für erweiterte Status Bits </param>
+        public virtual int SetPrinterDefinitionBitsExt(byte bValue)
+        {
+            int iRetVal = (int)PrinterError.NOT_OPENED;
+
+            if (_comPort != null && _comPort.IsOpen)
+            {
+                strCommand = "";
+                strCommand = strCommand + '\x1B' + CMD_SET_DEFINITION_BITS_EXT + (char)bValue;
+                iRetVal = DataToSend(strCommand, strCommand.Length, 0, 0);
+            }
+            return iRetVal;
+        }
+
+        /// <summary>
+        /// liest erweiterte Status-Bits
+        /// </summary>
+        /// <param name="Value"> value für erweiterte Status Bits </param>
+        public virtual int GetPrinterDefinitionBitsExt(ref byte Value)
+        {
+            int iRetVal = (int)PrinterError.NOT_OPENED;
+
+            if (_comPort != null && _comPort.IsOpen)
+            {
+                _comPort.FlushBuffer();
+                strCommand = "";
+                strCommand = strCommand + '\x1B' + CMD_GET_DEFINITION_BITS_EXT;
+                iRetVal = DataToSend(strCommand, strCommand.Length, 1, 0);
+                Value = bRetData[0];
+            }
+            return iRetVal;
+        }
+
+        /// <summary>
         /// Einschreiben den Drucker positionskorrektur
         /// </summary>
         /// <param name="iValue"> -50 < x < 50 in ZeilenSchritte vom Druckkopf</param>
@@ -2280,6 +2325,71 @@ namespace VELSATO.Printer
             _ListBitmap.Add(addBitmap);
 
             return (int)PrinterError.NO_ERROR;
+        }
+
+        /// <summary>
+        /// sets the material type of rewritable cards, the base class has none
+        /// </summary>
+        public virtual int SetMaterialType(TrwMaterialType MType)
+        {
+            return (int)PrinterError.NOT_OPENED;
+        }
+
+        /// <summary>
+        /// reads the material type of rewritable cards, the base class has none
+        /// </summary>
+        public virtual int GetMaterialType(ref TrwMaterialType MType)
+        {
+            MType = TrwMaterialType.UNKNOWN_TYPE;
+            return (int)PrinterError.NOT_OPENED;
+        }
+
+        /// <summary>
+        /// reads the printhead correction offset of the print energy, the base class has none
+        /// </summary>
+        public virtual int GetPrintEnergyPrintheadCorrectionOffset(ref int Value)
+        {
+            return (int)PrinterError.NOT_OPENED;
+        }
+
+        /// <summary>
+        /// measures the printhead, the base class has none
+        /// </summary>
+        public virtual int GetPrintheadState(ref string State)
+        {
+            State = "";
+            return (int)PrinterError.NOT_OPENED;
+        }
+
+        /// <summary>
+        /// the names of all material types
+        /// </summary>
+        public static string[] GetMaterialTypes()
+        {
+            return Enum.GetNames(typeof(TrwMaterialType));
+        }
+
+        /// <summary>
+        /// the name of a material type, Unknown if there is none
+        /// </summary>
+        public static string GetMaterialTypeName(TrwMaterialType MType)
+        {
+            return Enum.IsDefined(typeof(TrwMaterialType), MType) ? MType.ToString() : "Unknown";
+        }
+
+        /// <summary>
+        /// the material type of a name, UNKNOWN_TYPE if there is none
+        /// </summary>
+        public static TrwMaterialType GetMaterialTypeValue(string MaterialName)
+        {
+            foreach (TrwMaterialType MType in Enum.GetValues(typeof(TrwMaterialType)))
+            {
+                if (MType.ToString() == MaterialName)
+                {
+                    return MType;
+                }
+            }
+            return TrwMaterialType.UNKNOWN_TYPE;
         }
 
         /// <summary>

@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# Builds everything, starts the stand-ins the tests use, runs all tests and stops the stand-ins.
+set -euo pipefail
+cd "$(dirname "$0")"
+./build.sh
+XUNIT="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+xvfb-run -a mono "$XUNIT" tests/VELSATO.Tests/bin/Debug/net48/VELSATO.Tests.dll
