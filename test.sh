@@ -3,5 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 ./build.sh
+trap stubs/stop.sh EXIT
+stubs/start.sh
 XUNIT="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 xvfb-run -a mono "$XUNIT" tests/VELSATO.Tests/bin/Debug/net48/VELSATO.Tests.dll

@@ -162,7 +162,7 @@ namespace EasyPrinterS3Demo
             _ControlsToHandleEnables.Add(grpDisplayText);
 
             tabRFID.Tag = ApplicationState.CARD_IN_PRINTER |
-                ApplicationState.MIFAREREADER_CARD_INSERTED;
+                ApplicationState.READER_OPEND;
             _ControlsToHandleEnables.Add(tabRFID);
 
             printerSetting.Tag = ApplicationState.PRINTER_OPEND;
@@ -798,7 +798,7 @@ namespace EasyPrinterS3Demo
 
         private void grpTrwMaterialType_Read_Click(object sender, EventArgs e)
         {
-            VELSATO.Printer.TrwMaterialType mat_type = VELSATO.Printer.TrwMaterialType.SECURITY_TYPE_NONE;
+            VELSATO.Printer.TrwMaterialType mat_type = VELSATO.Printer.TrwMaterialType.UNKNOWN_TYPE;
             Int16 ret = _EasyPrinter.GetTrwMaterialType(ref mat_type);
             if (ret == EasyPrinter.ERR_OK)
             {

@@ -43,6 +43,13 @@ namespace VELSATO.Components
             ERROR_BOOTLADER = -6,
         }
 
+        public const short ERR_OK = (short)PrinterError.NO_ERROR;
+
+        public enum PrinterStateBits
+        {
+            CARD_IN_PRINTER = VELSATO.Printer.BasicPrinter.CXM_CARD_IN_PRINT_POS,
+        }
+
         public enum PrinterFont
         {
             Small = 0,
@@ -57,6 +64,9 @@ namespace VELSATO.Components
             LargeDoubleWidth = 9,
             LargeDoubleHeight = 10,
             LargeDoubleAll = 11,
+            FNT_HELMV18U = Small,
+            FNT_HELMV35U = Medium,
+            FNT_DEVICEW48 = Large,
         }
 
         /// <summary>
@@ -68,11 +78,15 @@ namespace VELSATO.Components
             None = 0,
             FloydSteinberg = 1,
             Stucki = 2,
+            DA_NONE = None,
+            DA_FLOYD_STEINBERG = FloydSteinberg,
+            DA_STUCKI = Stucki,
         }
 
         public enum MagnetTracks
         {
             JISII = 0,
+            TRACK_ALL = JISII,
         }
         #endregion
 

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Text;
+using VELSATO.Components;
+using VELSATO.RFID;
+using Xunit;
+
+namespace VELSATO.Tests
+{
+    /// <summary>
+    /// Runs against pcscd with the vpcd driver and the card stand-in (stubs/MifareCard, UID
+    /// 04A1B2C3, transport keys) in "Virtual PCD 00 00"; "Virtual PCD 00 01" stays empty.
+    /// </summary>
+    [Collection("PC/SC")]
+    public class PcscMifareReaderTests
+    {
+        const string CardReader = "Virtual PCD 00 00";
+        const string EmptyReader = "Virtual PCD 00 01";
+        const string TransportKey = "FFFFFFFFFFFF";
+
+        // A reader's finalizer shuts the process-wide terminal manager down, so none is let go
+        // while the tests run.
+        static readonly List<PcscMifareReader> Readers = new List<PcscMifareReader>();
+
+        static PcscMifareReader OpenReader(string name, short expected = 0)
+        {
+            PcscMifareReader reader = new PcscMifareReader(new System.ComponentModel.Container());
+            Readers.Add(reader);
+            Assert.Equal(expected, reader.Open(name));
+            return reader;
+        }
+
+        static MifareChipReaderData Keys(char type, string key)
+        {
+            MifareChipReaderData data = new MifareChipReaderData();
+            data.AddKey(type, 0, key);
+            return data;
+        }
+
+        [Fact]
+        public void ListsReadersReadsTheCardNumberAndWritesABlockBack()
+        {
+            Assert.Contains(CardReader, new PcscMifareReader().GetAvailableReaders());
+            PcscMifareReader reader = OpenReader(CardReader);
+            try
+            {
+                string number = "";
+                Assert.Equal(0, reader.ReadChipCardNumber(ref number));
+                Assert.Equal("04A1B2C3", number);
+
+                byte[] written = Encoding.ASCII.GetBytes("VELSATO block 5!");
+                Assert.Equal(0, reader.SetAuthentificationData(Keys('B', TransportKey)));
+                Assert.Equal(0, reader.AuthenticateToWrite(5, 'B', 0));
+                Assert.Equal(0, reader.Write(5, 16, written));
+
+                Assert.Equal(0, reader.SetAuthentificationData(Keys('A', TransportKey)));
+                Assert.Equal(0, reader.AuthenticateToRead(5, 'A', 0));
+                byte[] read = new byte[16];
+                Assert.Equal(0, reader.Read(5, 16, read));
+                Assert.Equal(written, read);
+            }
+            finally
+            {
+                reader.Close();
+            }
+        }
+
+        [Fact]
+        public void AWrongKeyFailsAuthenticationAndLeavesTheSectorLocked()
+        {
+            PcscMifareReader reader = OpenReader(CardReader);
+            try
+            {
+                Assert.Equal(0, reader.SetAuthentificationData(Keys('A', "A0A1A2A3A4A5")));
+                Assert.Equal((short)MifareErrors.AUTH_ERROR, reader.AuthenticateToRead(8, 'A', 0));
+                Assert.Equal((short)MifareErrors.AUTH_ERROR, reader.Read(8, 16, new byte[16]));
+                // A key for another slot than the one asked for is not found.
+                Assert.Equal((short)MifareErrors.KEY_NOT_AVAILABLE, reader.AuthenticateToRead(8, 'A', 1));
+            }
+            finally
+            {
+                reader.Close();
+            }
+        }
+
+        [Fact]
+        public void AReaderWithoutACardReportsNoCard()
+        {
+            PcscMifareReader reader = OpenReader(EmptyReader);
+            try
+            {
+                string number = "";
+                Assert.Equal((short)MifareErrors.NO_CARD, reader.ReadChipCardNumber(ref number));
+                Assert.Equal((short)MifareErrors.NO_CARD, reader.Read(4, 16, new byte[16]));
+            }
+            finally
+            {
+                reader.Close();
+            }
+        }
+
+        [Fact]
+        public void AFilterThatMatchesNoReaderDoesNotOpen()
+        {
+            OpenReader("No such reader", -1);
+        }
+    }
+}
