@@ -2,4 +2,5 @@
 # Builds the VELSATO library, the demo, the stand-ins in stubs/ and the tests.
 set -euo pipefail
 cd "$(dirname "$0")"
+gcc -shared -fPIC -O2 -Wall -o stubs/usbintf/libVELSATOUsbIntf.so stubs/usbintf/usbintf.c
 dotnet build VELSATO.slnx -nologo -v q
