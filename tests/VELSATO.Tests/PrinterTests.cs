@@ -17,7 +17,7 @@ namespace VELSATO.Tests
     /// reached through the TCP link and through the USB link (VELSATO_USB_PRINTERS names it
     /// S3SIM0001); the stand-in writes what it prints to stubs/run/printer.
     /// </summary>
-    public class PrinterTests : IDisposable
+    public abstract class PrinterTestBase : IDisposable
     {
         public const string Tcp = "localhost";
         public const string Usb = "USB:S3SIM0001";
@@ -85,6 +85,10 @@ namespace VELSATO.Tests
             return job;
         }
 
+    }
+
+    public class PrinterTests : PrinterTestBase
+    {
         [Fact]
         public void ListsTheUsbPrinterAndOpensBothLinks()
         {

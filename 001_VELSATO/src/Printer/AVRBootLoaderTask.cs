@@ -158,6 +158,15 @@ namespace VELSATO.Printer
             }
 
        
+            // A file that could not be read is reported as a negative progress, and nothing is sent.
+            if (ret != 0)
+            {
+                if (ProgressChanged != null)
+                {
+                    ProgressChanged(ret);
+                }
+                return (ret);
+            }
             // Programming runs on its own thread so that the caller returns at once and can call
             // CancelBootloader while it runs.
             _LoaderThread = new Thread(new ThreadStart(LoadProgram));
@@ -291,6 +300,11 @@ namespace VELSATO.Printer
                 if (ret != 0)
                 {
                     ret = -1;
+                }
+                // A failure, not a user abort, is reported as a negative progress.
+                if (_LoaderRunning && ProgressChanged != null)
+                {
+                    ProgressChanged(-1);
                 }
             }
 
