@@ -3,4 +3,5 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 gcc -shared -fPIC -O2 -Wall -o stubs/usbintf/libVELSATOUsbIntf.so stubs/usbintf/usbintf.c
+gcc -shared -fPIC -O2 -Wall -o stubs/gdi/libVELSATOGdi.so stubs/gdi/gdi.c /usr/lib/libgdiplus.so.0
 dotnet build VELSATO.slnx -nologo -v q

@@ -23,7 +23,7 @@ namespace VELSATO.Tests
         public const string Usb = "USB:S3SIM0001";
         public static readonly string Output = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/run/printer");
 
-        protected readonly EasyPrinter Printer = new EasyPrinter(new Container());
+        protected EasyPrinter Printer = new EasyPrinter(new Container());
 
         public void Dispose()
         {

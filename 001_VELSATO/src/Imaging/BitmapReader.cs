@@ -59,15 +59,13 @@ namespace VELSATO.Imaging
                 iImageWidth = bmpInput.Width;
                 iImageHeight = bmpInput.Height;
 
-                // A 1x1 copy in the same pixel format gives the header length: its file is header
-                // plus one 4-byte padded pixel row, hence the minus 4.
+                // A 1x1 copy in the same pixel format gives the header length: the pixel data
+                // offset that its file header holds (Mono does not pad that file's one row).
                 Bitmap tempBitmap = bmpInput.Clone(new Rectangle(0, 0, 1, 1), bmpInput.PixelFormat);
                 MemoryStream tempStream = new MemoryStream();
 
                 tempBitmap.Save(tempStream, System.Drawing.Imaging.ImageFormat.Bmp);
-                // This assumes the 1x1 pixel row is exactly 4 bytes, which holds for formats up to
-                // 32 bits per pixel.
-                int iHeaderSize = (int)(tempStream.Length - 4);
+                int iHeaderSize = BitConverter.ToInt32(tempStream.GetBuffer(), 10);
                 tempStream.Close();
                 tempStream.Dispose();
                 tempBitmap.Dispose();

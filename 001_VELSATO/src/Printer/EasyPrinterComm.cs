@@ -1359,7 +1359,11 @@ namespace VELSATO.Printer
                 // Bitmaps are placed with Y mirrored: card PosY counts from the bottom edge of the
                 // 1150-row canvas. PosX is in bytes, so it is multiplied by 8 to get pixels.
                 // Example: PosX 3, PosY 100 and Height 200 draw at x 24, y 850.
+                // The clip keeps the copy to the image's own rectangle; Mono's GDI+ would copy
+                // beyond it and blacken the rest of the canvas.
+                g.SetClip(new Rectangle((int)actBitmap.PosX * 8, CARD_HEIGHT - (int)actBitmap.Height - (int)actBitmap.PosY, ditherBmp.Width, ditherBmp.Height));
                 g.DrawImage(ditherBmp, actBitmap.PosX * 8, CARD_HEIGHT - actBitmap.Height - actBitmap.PosY);
+                g.ResetClip();
                 ditherBmp.Dispose();
             }
             g.Dispose();

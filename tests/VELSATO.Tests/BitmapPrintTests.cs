@@ -1,0 +1,84 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EasyPrinterS3Demo;
+using VELSATO.Components;
+using Xunit;
+
+namespace VELSATO.Tests
+{
+    public class BitmapPrintTests : PrinterTestBase
+    {
+        static byte[][] Raster(string[] job)
+        {
+            return job.Where(l => l.StartsWith("raster ")).Select(l => StringToBytes(l.Split(' ')[2])).ToArray();
+        }
+
+        static byte[] StringToBytes(string hex)
+        {
+            return Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
+        }
+
+        static bool Dot(byte[] line, int x)
+        {
+            return (line[x / 8] & (0x80 >> (x % 8))) != 0;
+        }
+
+        [Fact]
+        public void PrintsTheDotsWhereTheBitmapIsBlack()
+        {
+            Open(Usb);
+            TakeCard();
+            Bitmap bmp = new Bitmap(64, 32);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                g.FillRectangle(Brushes.Black, 0, 0, 16, 8);
+                g.FillRectangle(Brushes.Black, 40, 20, 8, 4);
+            }
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.InitPrintData());
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.AddBitmap(16, 100, bmp, 64, 32, EasyPrinter.Ditheringalgorithms.DA_NONE));
+            string[] job = PrintAndWait();
+
+            Assert.Equal("raster 0100", job.First(l => l.StartsWith("raster")).Substring(0, 11));
+            byte[][] raster = Raster(job);
+            Assert.Equal(32, raster.Length);
+            // The lines come bottom row first; the bitmap starts 16 bytes (128 dots) in.
+            for (int line = 0; line < 32; line++)
+            {
+                Assert.Equal(24, raster[line].Length);
+                for (int x = 0; x < 192; x++)
+                {
+                    bool black = bmp.GetPixel(Math.Max(0, x - 128) % 64, 31 - line).R == 0 && x >= 128;
+                    Assert.True(black == Dot(raster[line], x), "line " + line + " dot " + x);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheDemoPrintsTheBarcode()
+        {
+            using (Form1 form = new Form1())
+            {
+                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+                Printer = (EasyPrinter)typeof(Form1).GetField("_EasyPrinter", hidden).GetValue(form);
+                Open(Tcp);
+                TakeCard();
+                ((TextBox)typeof(Form1).GetField("txtBarcodeData", hidden).GetValue(form)).Text = "A1";
+                typeof(Form1).GetMethod("btnPrintBarcode_Click", hidden).Invoke(form, new object[] { form, EventArgs.Empty });
+                WaitForState(s => (s & 0x0F) == 0);
+
+                string[] job = LastJob();
+                Assert.Contains("area 0100 1150", job);
+                byte[][] raster = Raster(job);
+                // 180 lines of 17 empty bytes and the 62 bytes (496 dots) of the barcode image
+                Assert.Equal(180, raster.Length);
+                Assert.All(raster, l => Assert.Equal(79, l.Length));
+                Assert.All(raster, l => Assert.True(l.Take(17).All(b => b == 0)));
+                Assert.Contains(raster, l => l.Skip(17).Any(b => b != 0));
+            }
+        }
+    }
+}
