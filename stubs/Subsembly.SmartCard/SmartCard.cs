@@ -160,10 +160,11 @@ namespace Subsembly.SmartCard
 
         public bool StartedUp { get; private set; }
 
+        /// <summary>Starts the terminals of the saved registry that the PC/SC service has.</summary>
         public int Startup(bool fAutoRegister)
         {
             if (StartedUp) return m_Slots.Count;
-            List<string> names = fAutoRegister ? PcscNative.ListReaders() : CardTerminalRegistry.Saved();
+            List<string> names = CardTerminalRegistry.Saved();
             List<string> present = PcscNative.ListReaders();
             names.RemoveAll(n => !present.Contains(n));
             m_hContext = PcscNative.Context();
