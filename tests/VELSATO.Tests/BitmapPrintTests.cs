@@ -13,12 +13,7 @@ namespace VELSATO.Tests
     {
         static byte[][] Raster(string[] job)
         {
-            return job.Where(l => l.StartsWith("raster ")).Select(l => StringToBytes(l.Split(' ')[2])).ToArray();
-        }
-
-        static byte[] StringToBytes(string hex)
-        {
-            return Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
+            return job.Where(l => l.StartsWith("raster ")).Select(l => Commons.HexStringToByte(l.Split(' ')[2])).ToArray();
         }
 
         static bool Dot(byte[] line, int x)
