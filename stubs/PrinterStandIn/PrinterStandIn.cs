@@ -1,14 +1,13 @@
 // Stand-in for the card printer device. It listens on a loopback TCP port (the port of
 // VELSATO.Interface.TcpInterface, 50020, unless told otherwise) and answers the commands that
-// BasicPrinter, EasyPrinterComm and AVRBootLoaderTask send, as ../shared/printer-protocol.md sets
-// them out: fixed reply lengths, silence after write-only commands, a card that arrives after
-// enable or feed and leaves after eject or print, settings read back as written, counters, per
-// card RFID number, magnetic stripe and direction data, AUX loopback in transparent mode, and a
-// boot loader that keeps the flash image it is sent. The USB replacement (stubs/usbintf) reaches
+// EasyPrinter sends: fixed reply lengths, silence after write-only commands, a card that arrives
+// after enable or feed and leaves after eject or print, settings read back as written, per card
+// RFID number, magnetic stripe and direction data, AUX loopback in transparent mode, and a boot
+// loader that keeps the flash image it is sent. The USB replacement (stubs/usbintf) reaches
 // it over the same port.
 //
 // Each printed job is written to <dir>/last-job.txt, one element a line:
-//   job <n> / area <from> <to> / erase <L1|L2|L4|P> <digits> / raster <y> <hex> /
+//   job <n> / area <from> <to> / erase L<type> <digits> / raster <y> <hex> /
 //   text <T|U><N|O><C|D|E> b<0|1> w<0|1> <x> <y> <text>
 // the flash image to <dir>/flash.bin when the boot loader exits, and the settings that no command
 // reads back (display text, collector mode) to <dir>/settings.txt whenever they change.
@@ -21,7 +20,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using VELSATO.Printer;
 
 namespace PrinterStandIn
 {
@@ -44,10 +42,9 @@ namespace PrinterStandIn
         public int Energy = -1;
         public char Material = '1';
         public byte DefinitionBits, DefinitionBitsExt;
-        public string Serial = "0000004711";
+        public readonly string Serial = "0000004711";
         public string Display = "";
         public bool CollectorStack, TopPosition;
-        public int PrinterCounter, PrintheadCounter, CleaningCounter;
         public int Jobs;
         public readonly byte[] Flash = new byte[0x40000];
         public int FlashEnd;
@@ -132,13 +129,7 @@ namespace PrinterStandIn
             string last = Path.Combine(Dir, "last-job.txt");
             if (File.Exists(last)) File.Delete(last);
             File.Move(tmp, last);
-            if (CardIn)
-            {
-                PrinterCounter++;
-                PrintheadCounter++;
-                CleaningCounter++;
-                Enter(Phase.Printing, PrintTakes);
-            }
+            if (CardIn) Enter(Phase.Printing, PrintTakes);
         }
 
         public void Reboot()
@@ -263,7 +254,6 @@ namespace PrinterStandIn
             {
                 case 'a': Reply(FIRMWARE); break;
                 case '#': Reply(_P.Direction); break;
-                case 0xC2: if (Next() == 0xA7) Reply(Fixed(_P.RfidNumber, 10)); break; // '§' sent as UTF-8
                 case 0xA7: Reply(Fixed(_P.RfidNumber, 10)); break;
                 case '1':
                 case 'c': _P.Feed(); break;
@@ -273,15 +263,7 @@ namespace PrinterStandIn
                 case 'r': Next(); _P.Eject(); break;
                 case '$': Dollar(); break;
                 case '%': Percent(); break;
-                case 'L':
-                    {
-                        char type = (char)Next();
-                        string digits = Read(12);
-                        if (type == '3') Reply("1" + digits);
-                        else _Job.Add("erase L" + type + " " + digits);
-                        break;
-                    }
-                case 'P': _Job.Add("erase P"); break;
+                case 'L': _Job.Add("erase L" + (char)Next() + " " + Read(12)); break;
                 case 'Q':
                     {
                         int n = Next();
@@ -353,30 +335,19 @@ namespace PrinterStandIn
                         _X = x.ToString();
                         break;
                     }
-                case 'C':
-                    {
-                        int what = Next();
-                        if (what == 'p') Reply(_P.PrinterCounter.ToString("D10") + "\r");
-                        else if (what == 'h') Reply(_P.PrintheadCounter.ToString("D10") + "\r");
-                        else if (what == 'G') Reply(_P.CleaningCounter.ToString("D10") + "\r");
-                        else if (what == 'A') _P.PrinterCounter = _P.PrintheadCounter = _P.CleaningCounter = 0;
-                        else if (what == 'H') _P.PrintheadCounter = 0;
-                        break;
-                    }
                 case 'o':
                     {
-                        string what = ((char)Next()).ToString();
-                        if (what == "L") Reply(new byte[] { _P.DefinitionBits });
-                        else if (what == BasicPrinter.CMD_GET_DEFINITION_BITS_EXT.Substring(2)) Reply(new byte[] { _P.DefinitionBitsExt });
-                        else if (what == "S") Reply(_P.Serial);
+                        int what = Next();
+                        if (what == 'L') Reply(new byte[] { _P.DefinitionBits });
+                        else if (what == 'E') Reply(new byte[] { _P.DefinitionBitsExt });
+                        else if (what == 'S') Reply(_P.Serial);
                         break;
                     }
                 case 'O':
                     {
-                        string what = ((char)Next()).ToString();
-                        if (what == "L") _P.DefinitionBits = (byte)Next();
-                        else if (what == BasicPrinter.CMD_SET_DEFINITION_BITS_EXT.Substring(2)) _P.DefinitionBitsExt = (byte)Next();
-                        else if (what == "S") _P.Serial = Read(10);
+                        int what = Next();
+                        if (what == 'L') _P.DefinitionBits = (byte)Next();
+                        else if (what == 'E') _P.DefinitionBitsExt = (byte)Next();
                         break;
                     }
                 default: Console.WriteLine("unknown command ESC % 0x{0:X2}", c); break;

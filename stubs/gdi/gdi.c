@@ -3,7 +3,7 @@
  * GetDC/ReleaseDC, gdi32 CreateCompatibleDC, DeleteDC, SelectObject, BitBlt, CreateDIBSection,
  * DeleteObject), which Mono does not have. It does the conversion over libgdiplus, where a
  * bitmap handle (what Bitmap.GetHbitmap returns and Image.FromHbitmap takes) is a GpBitmap*.
- * CreateDIBSection makes a GDI+ bitmap of the requested bit depth and palette; a DC holds the
+ * CreateDIBSection makes a 1 bit per pixel GDI+ bitmap with the requested palette; a DC holds the
  * bitmap selected into it; BitBlt copies the source DC's bitmap into the destination's, each
  * pixel mapped to the nearest palette entry.
  * VELSATO.dll.config maps gdi32.dll and user32.dll to this library.
@@ -33,7 +33,6 @@ GpStatus GdipDisposeImage(GpImage *image);
 #define LOCK_READ  1
 #define LOCK_WRITE 2
 #define FORMAT_1BPP_INDEXED 0x00030101
-#define FORMAT_8BPP_INDEXED 0x00030803
 #define FORMAT_32BPP_ARGB   0x0026200A
 #define SRCCOPY 0x00CC0020
 
@@ -77,22 +76,21 @@ void *CreateDIBSection(void *hdc, const BITMAPINFO *bmi, unsigned int usage, voi
     BitmapData data;
     GpRect all;
     int height = bmi->biHeight < 0 ? -bmi->biHeight : bmi->biHeight;
-    int format = bmi->biBitCount == 1 ? FORMAT_1BPP_INDEXED : bmi->biBitCount == 8 ? FORMAT_8BPP_INDEXED : 0;
     unsigned int i;
 
     (void)hdc; (void)usage; (void)hSection; (void)offset;
     *bits = NULL;
-    if (format == 0 || GdipCreateBitmapFromScan0(bmi->biWidth, height, 0, format, NULL, &bitmap) != 0)
+    if (bmi->biBitCount != 1 || GdipCreateBitmapFromScan0(bmi->biWidth, height, 0, FORMAT_1BPP_INDEXED, NULL, &bitmap) != 0)
         return NULL;
     palette.Flags = 0;
-    palette.Count = bmi->biClrUsed != 0 ? bmi->biClrUsed : 1u << bmi->biBitCount;
+    palette.Count = bmi->biClrUsed != 0 ? bmi->biClrUsed : 2;
     /* an RGBQUAD read as a little-endian number is 0x00RRGGBB */
     for (i = 0; i < palette.Count && i < 256; i++)
         palette.Entries[i] = 0xFF000000u | (bmi->cols[i] & 0x00FFFFFFu);
     GdipSetImagePalette(bitmap, &palette);
     all.X = 0; all.Y = 0; all.Width = bmi->biWidth; all.Height = height;
     memset(&data, 0, sizeof(data));
-    if (GdipBitmapLockBits(bitmap, &all, LOCK_READ, format, &data) == 0) {
+    if (GdipBitmapLockBits(bitmap, &all, LOCK_READ, FORMAT_1BPP_INDEXED, &data) == 0) {
         *bits = data.Scan0;
         GdipBitmapUnlockBits(bitmap, &data);
     }
@@ -138,7 +136,7 @@ int BitBlt(void *hdcDst, int xDst, int yDst, int w, int h, void *hdcSrc, int xSr
     if (w <= 0 || h <= 0)
         return 0;
     GdipGetImagePixelFormat(dst, &format);
-    if (format != FORMAT_1BPP_INDEXED && format != FORMAT_8BPP_INDEXED)
+    if (format != FORMAT_1BPP_INDEXED)
         return 0;
     memset(&palette, 0, sizeof(palette));
     if (GdipGetImagePaletteSize(dst, &paletteSize) != 0 || paletteSize > (int)sizeof(palette)
@@ -156,9 +154,7 @@ int BitBlt(void *hdcDst, int xDst, int yDst, int w, int h, void *hdcSrc, int xSr
             unsigned char *to = (unsigned char *)out.Scan0 + (size_t)y * out.Stride;
             for (x = 0; x < w; x++) {
                 int index = nearest(&palette, from[x]);
-                if (format == FORMAT_8BPP_INDEXED)
-                    to[x] = (unsigned char)index;
-                else if (index)
+                if (index)
                     to[x / 8] |= (unsigned char)(0x80 >> (x % 8));
                 else
                     to[x / 8] &= (unsigned char)~(0x80 >> (x % 8));

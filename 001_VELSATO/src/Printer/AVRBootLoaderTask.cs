@@ -44,7 +44,8 @@ namespace VELSATO.Printer
 
         /// <summary>
         /// Both events are raised on the loader thread, not on the UI thread, so Windows Forms
-        /// handlers must marshal before they touch controls.
+        /// handlers must marshal before they touch controls. A file that fails its checks is
+        /// reported on the caller's thread, before any loader thread starts.
         /// </summary>
         public delegate void ProgressChangedEventHandler(int ProgressPercent);          // Event-Callback für Fortscchritt
         public event ProgressChangedEventHandler ProgressChanged;

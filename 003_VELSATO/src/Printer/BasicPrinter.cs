@@ -1586,15 +1586,6 @@ namespace VELSATO.Printer
         }
 
         /// <summary>
-        /// command of SetPrinterDefinitionBitsExt, followed by one raw byte
-        /// </summary>
-        public const string CMD_SET_DEFINITION_BITS_EXT = "%OE";
-        /// <summary>
-        /// command of GetPrinterDefinitionBitsExt, answered with one raw byte
-        /// </summary>
-        public const string CMD_GET_DEFINITION_BITS_EXT = "%oE";
-
-        /// <summary>
         /// legt erweiterte Status-Bits fest
         /// </summary>
         /// <param name="bValue"> value für erweiterte Status Bits </param>
@@ -1605,7 +1596,7 @@ namespace VELSATO.Printer
             if (_comPort != null && _comPort.IsOpen)
             {
                 strCommand = "";
-                strCommand = strCommand + '\x1B' + CMD_SET_DEFINITION_BITS_EXT + (char)bValue;
+                strCommand = strCommand + '\x1B' + "%OE" + (char)bValue;
                 iRetVal = DataToSend(strCommand, strCommand.Length, 0, 0);
             }
             return iRetVal;
@@ -1623,7 +1614,7 @@ namespace VELSATO.Printer
             {
                 _comPort.FlushBuffer();
                 strCommand = "";
-                strCommand = strCommand + '\x1B' + CMD_GET_DEFINITION_BITS_EXT;
+                strCommand = strCommand + '\x1B' + "%oE";
                 iRetVal = DataToSend(strCommand, strCommand.Length, 1, 0);
                 Value = bRetData[0];
             }

@@ -5,11 +5,11 @@ namespace VELSATO.RFID
     /// </summary>
     public enum MifareErrors : long
     {
+        ERR_OK = 0,
         /// <summary>
         /// Even success is a negative code, so callers must compare with NO_ERROR rather than test
         /// for zero or sign.
         /// </summary>
-        ERR_OK = 0,
         NO_ERROR = -1000,
         AUTH_ERROR = -1001,
         NO_CARD = -1002,
