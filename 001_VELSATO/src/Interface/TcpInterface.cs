@@ -19,6 +19,7 @@ namespace VELSATO.Interface
 		private NetworkStream _NetStream = null;
 		private bool _IsOpen = false;
 		private int _Timeout;
+		private readonly object _ReadLock = new object();
 		#endregion
 
 		#region protected member
@@ -421,11 +422,12 @@ namespace VELSATO.Interface
 
 		/// <summary>
 		/// Timer callback runs every 5 ms on a thread-pool thread. It counts ticks against Timeout
-		/// and reads one byte at a time into a 4096-byte buffer that is fresh on each tick.
+		/// and reads one byte at a time into a 4096-byte buffer that is fresh on each tick. A tick
+		/// that finds an earlier one still reading returns at once, so one tick reads at a time.
 		/// </summary>
 		private void ReadCallbackFunc(object state)
 		{
-			if (!_IsOpen)
+			if (!_IsOpen || !Monitor.TryEnter(_ReadLock))
 			{
 				return;
 			}
@@ -524,6 +526,7 @@ namespace VELSATO.Interface
 				DoLogging("TCP Timeout: Send Answer with 0 Bytes and error-flag!");
 				DoDataReceived(0, 0, buffer2, true);
 			}
+			Monitor.Exit(_ReadLock);
 		}
 		#endregion
 	}
