@@ -1047,10 +1047,10 @@ namespace EasyPrinterS3Demo
                         imgFile = "0" + imgFile;
 
                     imgFile = imgFile + ".bmp";
-                    // Appends a trailing backslash to the field itself, so later passes reuse it.
-                    // An empty path throws here, and the catch turns that into BITMAPERROR.
-                    if (_BarcodeValidationPath[_BarcodeValidationPath.Length - 1] != '\\')
-                        _BarcodeValidationPath = _BarcodeValidationPath + '\\';
+                    // Appends a trailing path separator to the field itself, so later passes reuse
+                    // it. An empty path throws here, and the catch turns that into BITMAPERROR.
+                    if (_BarcodeValidationPath[_BarcodeValidationPath.Length - 1] != System.IO.Path.DirectorySeparatorChar)
+                        _BarcodeValidationPath = _BarcodeValidationPath + System.IO.Path.DirectorySeparatorChar;
 
                     if (System.IO.File.Exists(_BarcodeValidationPath + imgFile))
                     {
