@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using EasyPrinterS3Demo;
@@ -58,25 +57,21 @@ namespace VELSATO.Tests
         [Fact]
         public void TheDemoPrintsTheBarcode()
         {
-            using (Form1 form = new Form1())
-            {
-                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-                Printer = (EasyPrinter)typeof(Form1).GetField("_EasyPrinter", hidden).GetValue(form);
-                Open(Tcp);
-                TakeCard();
-                ((TextBox)typeof(Form1).GetField("txtBarcodeData", hidden).GetValue(form)).Text = "A1";
-                typeof(Form1).GetMethod("btnPrintBarcode_Click", hidden).Invoke(form, new object[] { form, EventArgs.Empty });
-                WaitForState(s => (s & 0x0F) == 0);
+            Form1 form = DemoWindow();
+            Open(Tcp);
+            TakeCard();
+            Demo.Field<TextBox>(form, "txtBarcodeData").Text = "A1";
+            Demo.Click(form, "btnPrintBarcode_Click");
+            WaitForState(s => (s & 0x0F) == 0);
 
-                string[] job = LastJob();
-                Assert.Contains("area 0100 1150", job);
-                byte[][] raster = Raster(job);
-                // 180 lines of 17 empty bytes and the 62 bytes (496 dots) of the barcode image
-                Assert.Equal(180, raster.Length);
-                Assert.All(raster, l => Assert.Equal(79, l.Length));
-                Assert.All(raster, l => Assert.True(l.Take(17).All(b => b == 0)));
-                Assert.Contains(raster, l => l.Skip(17).Any(b => b != 0));
-            }
+            string[] job = LastJob();
+            Assert.Contains("area 0100 1150", job);
+            byte[][] raster = Raster(job);
+            // 180 lines of 17 empty bytes and the 62 bytes (496 dots) of the barcode image
+            Assert.Equal(180, raster.Length);
+            Assert.All(raster, l => Assert.Equal(79, l.Length));
+            Assert.All(raster, l => Assert.True(l.Take(17).All(b => b == 0)));
+            Assert.Contains(raster, l => l.Skip(17).Any(b => b != 0));
         }
 
         [Fact]
@@ -89,34 +84,29 @@ namespace VELSATO.Tests
                 using (Graphics g = Graphics.FromImage(black)) g.Clear(Color.Black);
                 for (int n = 0; n < 100; n++) black.Save(Path.Combine(dir, n.ToString("D2") + ".bmp"), ImageFormat.Bmp);
             }
-            using (Form1 form = new Form1())
+            Form1 form = DemoWindow();
+            Open(Usb);
+            Demo.Field<TextBox>(form, "txtValidateBarcodeDir").Text = dir;
+            string before = File.Exists(Path.Combine(Output, "last-job.txt")) ? LastJob()[0] : "";
+            Demo.Click(form, "btnStartStop_Click");
+            // a worker stopped by a message box must not keep the test run alive
+            Demo.Field<Thread>(form, "_BarcodeValidationThread").IsBackground = true;
+
+            string[] job = null;
+            for (int i = 0; i < 150 && job == null; i++)
             {
-                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-                Printer = (EasyPrinter)typeof(Form1).GetField("_EasyPrinter", hidden).GetValue(form);
-                Open(Usb);
-                ((TextBox)typeof(Form1).GetField("txtValidateBarcodeDir", hidden).GetValue(form)).Text = dir;
-                string before = File.Exists(Path.Combine(Output, "last-job.txt")) ? LastJob()[0] : "";
-                MethodInfo startStop = typeof(Form1).GetMethod("btnStartStop_Click", hidden);
-                startStop.Invoke(form, new object[] { form, EventArgs.Empty });
-                // a worker stopped by a message box must not keep the test run alive
-                ((Thread)typeof(Form1).GetField("_BarcodeValidationThread", hidden).GetValue(form)).IsBackground = true;
-
-                string[] job = null;
-                for (int i = 0; i < 150 && job == null; i++)
-                {
-                    Thread.Sleep(100);
-                    string[] last = File.Exists(Path.Combine(Output, "last-job.txt")) ? LastJob() : new[] { before };
-                    if (last[0] != before) job = last;
-                }
-                Assert.NotNull(job);
-                startStop.Invoke(form, new object[] { form, EventArgs.Empty });
-                Directory.Delete(dir, true);
-
-                // the black bitmap scaled to 540x900 dots, 15 bytes in
-                byte[][] raster = Raster(job);
-                Assert.Equal(900, raster.Length);
-                Assert.All(raster, l => Assert.True(l.Take(15).All(b => b == 0) && l.Skip(15).Take(67).All(b => b == 0xFF)));
+                Thread.Sleep(100);
+                string[] last = File.Exists(Path.Combine(Output, "last-job.txt")) ? LastJob() : new[] { before };
+                if (last[0] != before) job = last;
             }
+            Assert.NotNull(job);
+            Demo.Click(form, "btnStartStop_Click");
+            Directory.Delete(dir, true);
+
+            // the black bitmap scaled to 540x900 dots, 15 bytes in
+            byte[][] raster = Raster(job);
+            Assert.Equal(900, raster.Length);
+            Assert.All(raster, l => Assert.True(l.Take(15).All(b => b == 0) && l.Skip(15).Take(67).All(b => b == 0xFF)));
         }
     }
 }

@@ -53,6 +53,29 @@ namespace VELSATO.Tests
             }
             string version = "";
             Assert.Equal(EasyPrinter.ERR_OK, Printer.GetFirmware(ref version));
+            Assert.Equal("EPS3V1.234", version);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void DataBeyondTheFlashEndsInTheLoaderError()
+        {
+            string file = Path.GetTempFileName();
+            // the flash holds 0x40000 bytes, and this record starts right behind them
+            File.WriteAllLines(file, new[] {
+                Record(0, 4, new byte[] { 0, 4 }),
+                Record(0x0000, 0, new byte[16]),
+                Record(0, 1, new byte[0]) });
+            Open(Tcp);
+
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.LoadFirmware(file, true));
+            for (int i = 0; i < 300; i++)
+            {
+                lock (_Events) if (_Events.Any(e => e.ErrorNumber != 0)) break;
+                Thread.Sleep(100);
+            }
+
+            lock (_Events) Assert.Equal((short)EasyPrinter.PrinterError.ERROR_BOOTLADER, _Events.Last().ErrorNumber);
             File.Delete(file);
         }
 

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Windows.Forms;
+using EasyPrinterS3Demo;
 using VELSATO.Components;
 using VELSATO.RFID;
 using Xunit;
@@ -39,7 +41,9 @@ namespace VELSATO.Tests
         [Fact]
         public void ListsReadersReadsTheCardNumberAndWritesABlockBack()
         {
-            Assert.Contains(CardReader, new PcscMifareReader().GetAvailableReaders());
+            PcscMifareReader lister = new PcscMifareReader();
+            Readers.Add(lister);
+            Assert.Contains(CardReader, lister.GetAvailableReaders());
             PcscMifareReader reader = OpenReader(CardReader);
             try
             {
@@ -61,6 +65,27 @@ namespace VELSATO.Tests
             finally
             {
                 reader.Close();
+            }
+        }
+
+        [Fact]
+        public void TheDemosChipcardTabReadsABlockWithTheTransportKey()
+        {
+            Form1 form = Demo.Window();
+            PcScMifareReaderView view = Demo.Field<PcScMifareReaderView>(form, "PcScMifareReaderView");
+            Demo.Field<ComboBox>(view, "cmbPcscReaders").SelectedItem = CardReader;
+            Demo.Click(view, "btnMifareReaderOpen_Click");
+            Assert.Equal(ApplicationState.READER_OPEND, Demo.Field<ApplicationState>(form, "_State"));
+            Assert.True(Demo.Field<TabPage>(form, "tabRFID").Enabled);
+            try
+            {
+                // block 4 with key A FFFFFFFFFFFF in slot 0x00, the tab's defaults
+                Demo.Click(view, "Read_Click");
+                Assert.Equal("Data read!", Demo.Field<Label>(view, "lblOpState").Text);
+            }
+            finally
+            {
+                Demo.Click(view, "btnMifareReaderClose_Click");
             }
         }
 

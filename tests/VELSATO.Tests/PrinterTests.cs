@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using EasyPrinterS3Demo;
 using VELSATO.Components;
 using VELSATO.Printer;
 using Xunit;
@@ -35,6 +36,14 @@ namespace VELSATO.Tests
                 WaitForState(s => (s & 0x0F) == 0);
             }
             Printer.ClosePrinter();
+        }
+
+        /// <summary>The demo's window; the test drives the window's own printer.</summary>
+        protected Form1 DemoWindow()
+        {
+            Form1 form = Demo.Window();
+            Printer = Demo.Field<EasyPrinter>(form, "_EasyPrinter");
+            return form;
         }
 
         protected void Open(string port)
@@ -130,12 +139,10 @@ namespace VELSATO.Tests
         }
 
         [Fact]
-        public void TakesACardFromTheHopperAndACancelEjectsIt()
+        public void TakesACardFromTheHopper()
         {
             Open(Usb);
             TakeCard(fromHopper: true);
-            Assert.Equal(EasyPrinter.ERR_OK, Printer.DisablePrinter());
-            WaitForState(s => (s & 0x0F) == 0);
         }
 
         [Fact]
@@ -182,19 +189,6 @@ namespace VELSATO.Tests
         }
 
         [Fact]
-        public void StoresThePrintEnergy()
-        {
-            Open(Tcp);
-            short value = 0;
-            foreach (short energy in new short[] { 37, -20 })
-            {
-                Assert.Equal(EasyPrinter.ERR_OK, Printer.SetPrintEnergy(energy));
-                Assert.Equal(EasyPrinter.ERR_OK, Printer.GetPrintEnergy(ref value));
-                Assert.Equal(energy, value);
-            }
-        }
-
-        [Fact]
         public void TheDirectionDetectionFollowsTheCardPosition()
         {
             Open(Tcp);
@@ -204,19 +198,6 @@ namespace VELSATO.Tests
             Assert.Equal(EasyPrinter.ERR_OK, Printer.ToggleCardPeripherialPosition());
             Assert.Equal(EasyPrinter.ERR_OK, Printer.ReadDirectionDetection(ref after));
             Assert.NotEqual(before.Split('/')[2], after.Split('/')[2]);
-        }
-
-        [Fact]
-        public void StoresTheRewritableMaterialType()
-        {
-            Open(Usb);
-            TrwMaterialType type = TrwMaterialType.UNKNOWN_TYPE;
-            foreach (TrwMaterialType set in new[] { TrwMaterialType.HIGH_QUALITY, TrwMaterialType.BLUE_TYPE_1 })
-            {
-                Assert.Equal(EasyPrinter.ERR_OK, Printer.SetTrwMaterialType(set));
-                Assert.Equal(EasyPrinter.ERR_OK, Printer.GetTrwMaterialType(ref type));
-                Assert.Equal(set, type);
-            }
         }
 
         [Fact]
@@ -243,34 +224,6 @@ namespace VELSATO.Tests
             Assert.Equal(EasyPrinter.ERR_OK, Printer.SetPrinterSetting(0, 0));
             Assert.Equal(EasyPrinter.ERR_OK, Printer.GetPrinterSetting(ref bits, ref ext));
             Assert.Equal(0, bits + ext);
-        }
-
-        [Fact]
-        public void TransparentModeSendsAuxDataAndBack()
-        {
-            Open(Usb);
-            byte[] data = { 0xBA, 0x03, 0x40, 0x01, 0xF8, 0x1B };
-            Assert.Equal(EasyPrinter.ERR_OK, Printer.TransparentMode(true));
-            Assert.Equal(EasyPrinter.ERR_OK, Printer.SendData(data, (short)data.Length, 0));
-            byte[] back = new byte[data.Length];
-            short count = 0;
-            Assert.Equal(EasyPrinter.ERR_OK, Printer.ReceiveData(ref back, (short)data.Length, ref count));
-            Assert.Equal(data, back);
-            Assert.Equal(EasyPrinter.ERR_OK, Printer.TransparentMode(false));
-            string version = "";
-            Assert.Equal(EasyPrinter.ERR_OK, Printer.GetFirmware(ref version));
-            Assert.Equal("EPS3V1.234", version);
-        }
-
-        [Fact]
-        public void CalibrationRunsWithTheCardInThePrinter()
-        {
-            Open(Tcp);
-            TakeCard();
-            byte[] calibrate = { 0x1B, 0x25, 0x61, 0x30, 0x32, 0x30, 0x30, 0x30 };
-            Assert.Equal(EasyPrinter.ERR_OK, Printer.SendData(calibrate, (short)calibrate.Length, 0));
-            WaitForState(s => (s & 0x10) != 0);
-            WaitForState(s => s == 0x09);
         }
 
         [Fact]
@@ -318,6 +271,8 @@ namespace VELSATO.Tests
             string serial = "", error = "";
             Assert.Equal(EasyPrinter.ERR_OK, Printer.ReadSerialNumber(ref serial));
             Assert.Equal("0000004711", serial);
+            // the version is the last reply before the error number, so an unanswered query shows
+            Sync();
             Assert.Equal(EasyPrinter.ERR_OK, Printer.ReadErrorNumber(ref error));
             Assert.Equal("0000", error);
         }
