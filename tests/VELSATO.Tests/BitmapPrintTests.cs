@@ -62,7 +62,7 @@ namespace VELSATO.Tests
             TakeCard();
             Demo.Field<TextBox>(form, "txtBarcodeData").Text = "A1";
             Demo.Click(form, "btnPrintBarcode_Click");
-            WaitForState(s => (s & 0x0F) == 0);
+            Demo.WaitForState(form, ApplicationState.PRINTER_OPEND, 10);
 
             string[] job = LastJob();
             Assert.Contains("area 0100 1150", job);
