@@ -15,10 +15,10 @@ namespace VELSATO
         private int _InIdx;
         private int _OutIdx;
         /// <summary>
-        /// _Busy is a plain flag checked and then set in two separate steps, so it does not give
-        /// atomic mutual exclusion between threads.
+        /// _Busy is 1 while an operation has the buffer; it is taken with an atomic compare-and-set,
+        /// so only one thread at a time changes the indices and the count.
         /// </summary>
-        private bool _Busy;
+        private int _Busy;
 
         public int DataCount
         {
@@ -29,13 +29,13 @@ namespace VELSATO
         {
              // The default capacity is 4096 bytes.
              InitBuffer(4096);
-            _Busy = false;
+            _Busy = 0;
         }//DataRingBuffer()
 
         public DataRingBuffer(int SizeInBytes)//CTOR DataRingBuffer(int SizeInBytes)
         {
              InitBuffer(SizeInBytes);
-            _Busy = false;
+            _Busy = 0;
        }//DataRingBuffer(int SizeInBytes)
 
         ~DataRingBuffer()//DTOR ~DataRingBuffer()
@@ -54,18 +54,16 @@ namespace VELSATO
 
         public void FlushBuffer()
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(5);
             _Count = 0;
             _InIdx = 0;
             _OutIdx = 0;
-            _Busy = false;
+            _Busy = 0;
         }//FlushBuffer()
 
         public int AddData(byte InData)
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(5);
             if (_Count < _BufferSize)
             {
                 Data[_InIdx++] = InData;
@@ -77,10 +75,10 @@ namespace VELSATO
             }
             else
             {
-                _Busy = false;
+                _Busy = 0;
                 return -1;
             }
-            _Busy = false;
+            _Busy = 0;
             return 0;
         }//AddData(byte InData)
 
@@ -90,8 +88,7 @@ namespace VELSATO
         /// </summary>
         public int AddData(byte[] InData, int Count)
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(5);
             for (int n = 0; n < Count; n++)
             {
                 if (_Count < _BufferSize)
@@ -105,11 +102,11 @@ namespace VELSATO
                 }
                 else
                 {
-                    _Busy = false;
+                    _Busy = 0;
                     return -1;
                 }
             }
-            _Busy = false;
+            _Busy = 0;
             return 0;
         }//AddData(byte[] InData, int Count)
 
@@ -120,7 +117,7 @@ namespace VELSATO
         public int ReadDataUntilSeperator(ref byte[] OutData, byte Seperator)
         {
             int i = 0;
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
+            while (_Busy != 0) System.Threading.Thread.Sleep(5);
             int ResCount = 0;
             // The scan walks a copy of the read index so nothing is consumed until the separator
             // is found. Example: with bytes A,B,\n buffered, ResCount stops at 2 and 3 bytes are
@@ -148,13 +145,12 @@ namespace VELSATO
 
         public int ReadData(ref byte[] OutData, int Count)
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(5);
             // All or nothing: -2 is returned without reading when fewer than Count bytes are
             // buffered.
             if (_Count < Count)
             {
-                _Busy = false;
+                _Busy = 0;
                 return -2;
             }
             for (int n = 0; n < Count; n++)
@@ -170,19 +166,19 @@ namespace VELSATO
                 }
                 else
                 {
-                    _Busy = false;
+                    _Busy = 0;
                     return -1;
                 }
             }
-            _Busy = false;
+            _Busy = 0;
             return 0;
         }//ReadData(ref byte[] OutData, int Count)
 
         public int ReadDataBlocking(ref byte[] OutData, int Count)
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
+            while (_Busy != 0) System.Threading.Thread.Sleep(5);
             while (_Count < Count) System.Threading.Thread.Sleep(10);
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(5);
             for (int n = 0; n < Count; n++)
             {
                 if (_Count > 0)
@@ -196,26 +192,30 @@ namespace VELSATO
                 }
                 else
                 {
-                    _Busy = false;
+                    _Busy = 0;
                     return -1;
                 }
             }
-            _Busy = false;
+            _Busy = 0;
             return 0;
         }//ReadDataBlocking(ref byte[] OutData, int Count)
 
         public int ReadDataBlocking(ref byte[] OutData, int Count, int Timeout)
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
+            while (_Busy != 0) System.Threading.Thread.Sleep(5);
             // Timeout is in milliseconds, counted in 10 ms steps; when it runs out with too few
-            // bytes, the available bytes are still copied and -1 is returned, so a partial read
-            // has consumed data.
+            // bytes, -1 is returned and nothing is consumed.
             while ((_Count < Count) && (Timeout > 0))
             {
                 System.Threading.Thread.Sleep(10);
                 Timeout -= 10;
             }
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(5);
+            if (_Count < Count)
+            {
+                _Busy = 0;
+                return -1;
+            }
             for (int n = 0; n < Count; n++)
             {
                 if (_Count > 0)
@@ -229,18 +229,17 @@ namespace VELSATO
                 }
                 else
                 {
-                    _Busy = false;
+                    _Busy = 0;
                     return -1;
                 }
             }
-            _Busy = false;
+            _Busy = 0;
             return 0;
         }//ReadDataBlocking(ref byte[] OutData, int Count, int Timeout)
 
         public int ReadByte(ref byte OutData)
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(5);
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(5);
             if (_Count > 0)
             {
                 OutData = Data[_OutIdx++];
@@ -252,28 +251,28 @@ namespace VELSATO
             }
             else
             {
-                _Busy = false;
+                _Busy = 0;
                 // An empty buffer gives 0xFF and -2; 0xFF is also a valid data byte, so only the
                 // return code tells the cases apart.
                 OutData = (byte)0xFF;
                 return -2;
             }
-            _Busy = false;
+            _Busy = 0;
             return 0;
         }//ReadByte (ref byte OutData)
 
         public int ReadByteBlocking(ref byte OutData)
         {
-            while (_Busy == true) System.Threading.Thread.Sleep(10);
+            while (_Busy != 0) System.Threading.Thread.Sleep(10);
             while (_Count == 0) System.Threading.Thread.Sleep(10);
-            _Busy = true;
+            while (System.Threading.Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) System.Threading.Thread.Sleep(10);
             OutData = Data[_OutIdx++];
             _Count--;
             if (_OutIdx >= _BufferSize)
             {
                 _OutIdx = 0;
             }
-            _Busy = false;
+            _Busy = 0;
             return 0;
         }//ReadByteBlocking (ref byte OutData)
     }//DataRingbuffer

@@ -2,8 +2,8 @@ using System.Threading;
 
 namespace VELSATO {
   /// <summary>
-  /// Fixed-size FIFO byte ring. The _Busy flag is a plain bool checked and set in separate steps,
-  /// so two threads can both pass the wait and enter together.
+  /// Fixed-size FIFO byte ring. The _Busy flag is taken with an atomic compare-and-set, so only
+  /// one thread at a time changes the indexes and the count.
   /// </summary>
   class DataRingBuffer {
 
@@ -12,7 +12,7 @@ namespace VELSATO {
     private int     _Count;
     private int     _InIdx;
     private int     _OutIdx;
-    private bool    _Busy;
+    private int     _Busy;
 
     public int DataCount { 
       get {
@@ -22,12 +22,12 @@ namespace VELSATO {
 
     public DataRingBuffer() {
       InitBuffer(4096); // DEFAULT BUFFER SIZE
-      _Busy = false;
+      _Busy = 0;
     }
 
     public DataRingBuffer(int SizeInBytes) { 
       InitBuffer(SizeInBytes);
-      _Busy = false;
+      _Busy = 0;
     }
 
     ~DataRingBuffer() {
@@ -45,23 +45,19 @@ namespace VELSATO {
     public void FlushBuffer() {
       // Every public operation first waits, polling every 5 ms, until no other operation has the
       // buffer.
-      while (_Busy) { 
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
         Thread.Sleep(5);
       }
-
-      _Busy = true;
       _Count        = 0;
       _InIdx        = 0;
       _OutIdx       = 0;
-      _Busy = false;
+      _Busy = 0;
     }
 
     public int AddData(byte InData) {
-      while (_Busy) {
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
         Thread.Sleep(5);
       }
-
-      _Busy = true;      
       // A full buffer rejects the byte with -1; existing data is never overwritten.
       if (_Count < _BufferSize) {        
         Data[_InIdx++] = InData;
@@ -70,19 +66,17 @@ namespace VELSATO {
           _InIdx = 0;
       }
       else {
-        _Busy = false;
+        _Busy = 0;
         return (-1);
       }
-      _Busy = false;
+      _Busy = 0;
       return (0);
     }
 
     public int AddData(byte[] InData, int Count) {
-      while (_Busy) {
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
         Thread.Sleep(5);
       }
-
-      _Busy = true;
       // Bytes are stored one by one, so on overflow the bytes before it remain queued while the
       // call returns -1.
       for (int lauf = 0; lauf < Count; lauf++) {
@@ -93,11 +87,11 @@ namespace VELSATO {
             _InIdx = 0;
         }
         else {
-          _Busy = false;
+          _Busy = 0;
           return (-1);
         }
       }
-      _Busy = false;
+      _Busy = 0;
       return (0);
     }
 
@@ -108,7 +102,7 @@ namespace VELSATO {
     public int ReadDataUntilSeperator(ref byte[] OutData, byte Seperator) {
       int Count = 0;
 
-      while (_Busy) {
+      while (_Busy != 0) {
         Thread.Sleep(5);
       }
 
@@ -134,15 +128,13 @@ namespace VELSATO {
     }
 
     public int ReadData(ref byte[] OutData, int Count) {
-      while (_Busy) {
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
         Thread.Sleep(5);
       }
-
-      _Busy = true;
       // Reads are all or nothing: with fewer than Count bytes queued nothing is removed and -2 is
       // returned.
       if (_Count < Count) {        
-        _Busy = false;
+        _Busy = 0;
         return (-2);
       }
 
@@ -155,16 +147,16 @@ namespace VELSATO {
             _OutIdx = 0;
         }
         else {
-          _Busy = false;
+          _Busy = 0;
           return (-1);
         }
       }
-      _Busy = false;
+      _Busy = 0;
       return (0);
     }
 
     public int ReadDataBlocking(ref byte[] OutData, int Count) {
-      while (_Busy) {
+      while (_Busy != 0) {
         Thread.Sleep(5);
       }
 
@@ -172,7 +164,9 @@ namespace VELSATO {
       while (_Count < Count) {
         Thread.Sleep(10);
       }
-      _Busy = true;
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
+        Thread.Sleep(5);
+      }
       for (int i = 0; i < Count; i++) {
         if (_Count > 0) {
           OutData[i] = Data[_OutIdx++];
@@ -181,25 +175,31 @@ namespace VELSATO {
             _OutIdx = 0;
         }
         else {
-          _Busy = false;
+          _Busy = 0;
           return (-1);
         }
       }
-      _Busy = false;
+      _Busy = 0;
       return (0);
     }
 
     public int ReadDataBlocking(ref byte[] OutData, int Count, int Timeout) {
-      while (_Busy) {
+      while (_Busy != 0) {
         Thread.Sleep(5);
       }
 
-      // Timeout is in milliseconds in 10 ms steps; on expiry the read still runs and returns -1
-      // with a partial read already removed from the buffer.
+      // Timeout is in milliseconds in 10 ms steps; on expiry with too few bytes queued, -1 is
+      // returned and nothing is removed.
       for (; _Count < Count && Timeout > 0; Timeout -= 10) {
         Thread.Sleep(10);
       }
-      _Busy = true;
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
+        Thread.Sleep(5);
+      }
+      if (_Count < Count) {
+        _Busy = 0;
+        return (-1);
+      }
       for (int i = 0; i < Count; i++) {
         if (_Count > 0) {
           OutData[i] = Data[_OutIdx++];
@@ -208,20 +208,18 @@ namespace VELSATO {
             _OutIdx = 0;
         }
         else {
-          _Busy = false;
+          _Busy = 0;
           return (-1);
         }
       }
-      _Busy = false;
+      _Busy = 0;
       return (0);
     }
 
     public int ReadByte(ref byte OutData) {
-      while (_Busy) {
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
         Thread.Sleep(5);
       }
-
-      _Busy = true;
       if (_Count > 0) {
        OutData = Data[_OutIdx++];
        _Count--;
@@ -231,16 +229,16 @@ namespace VELSATO {
       else {
         // 0xFF in OutData marks an empty buffer, together with the -2 return value.
         OutData = 0xFF;
-        _Busy = false;
+        _Busy = 0;
         return (-2);
       }
 
-      _Busy = false;
+      _Busy = 0;
       return (0);
     }
 
     public int ReadByteBlocking(ref byte OutData) {
-      while (_Busy) {
+      while (_Busy != 0) {
         Thread.Sleep(10);
       }
       // Waits for any byte without a timeout; the check happens before _Busy is taken.
@@ -248,13 +246,15 @@ namespace VELSATO {
         Thread.Sleep(10);
       }
 
-      _Busy = true;
+      while (Interlocked.CompareExchange(ref _Busy, 1, 0) != 0) {
+        Thread.Sleep(10);
+      }
       OutData = Data[_OutIdx++];
       _Count--;
       if (_OutIdx >= _BufferSize)
         _OutIdx = 0;
 
-      _Busy = false;
+      _Busy = 0;
       return (0);
     }
   }

@@ -55,6 +55,30 @@ namespace VELSATO.Tests
         }
 
         [Fact]
+        public void DitheringKeepsABlankBitmapBlankAndADarkEdgeDark()
+        {
+            Open(Usb);
+            Bitmap blank = new Bitmap(64, 32);
+            Bitmap dark = new Bitmap(64, 32);
+            using (Graphics g = Graphics.FromImage(blank)) g.Clear(Color.White);
+            using (Graphics g = Graphics.FromImage(dark)) g.Clear(Color.FromArgb(60, 60, 60));
+            dark.SetPixel(32, 16, Color.Black);
+            dark.SetPixel(33, 16, Color.White);
+            foreach (Bitmap bmp in new[] { blank, dark })
+            {
+                TakeCard();
+                Assert.Equal(EasyPrinter.ERR_OK, Printer.InitPrintData());
+                Assert.Equal(EasyPrinter.ERR_OK, Printer.AddBitmap(16, 100, bmp, 64, 32, EasyPrinter.Ditheringalgorithms.DA_FLOYD_STEINBERG));
+                byte[][] raster = Raster(PrintAndWait());
+                Assert.Equal(32, raster.Length);
+                if (bmp == blank)
+                    Assert.All(raster, l => Assert.True(l.All(b => b == 0)));
+                else
+                    Assert.All(raster, l => Assert.True(Dot(l, 128) && Dot(l, 191)));
+            }
+        }
+
+        [Fact]
         public void TheDemoPrintsTheBarcode()
         {
             Form1 form = DemoWindow();

@@ -17,9 +17,10 @@ namespace VELSATO.Imaging
         {
             try
             {
-                Bitmap bmpInput = new Bitmap(strFileName);
-
-                return ReadBmp2ByteArray(bmpInput, ref bData, ref iImageWidth, ref iImageHeight, ref iBitsPerPixel);
+                using (Bitmap bmpInput = new Bitmap(strFileName))
+                {
+                    return ReadBmp2ByteArray(bmpInput, ref bData, ref iImageWidth, ref iImageHeight, ref iBitsPerPixel);
+                }
             }
             catch
             {
@@ -80,13 +81,8 @@ namespace VELSATO.Imaging
 
                 tempStream.Read(bData, 0, (int)(tempStream.Length - iHeaderSize));
 
-                // Bytes per pixel, rows padding included, e.g. 1-bit 8x8 gives 32 bytes / 64 =
-                // 0.5.
-                float fTemp = (float)((tempStream.Length - iHeaderSize)) / (float)((iImageHeight * iImageWidth));
-
-                // Inverts bytes per pixel, e.g. 0.5 gives 2; this is not the bit depth unless the
-                // image uses exactly one byte per pixel.
-                iBitsPerPixel = System.Convert.ToInt16(1f / fTemp);
+                // The bit depth of the pixel format, e.g. 24 for 24-bit RGB and 1 for 1-bit.
+                iBitsPerPixel = Image.GetPixelFormatSize(bmpInput.PixelFormat);
 
                 tempStream.Close();
                 tempStream.Dispose();

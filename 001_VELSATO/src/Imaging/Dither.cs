@@ -9,7 +9,7 @@ namespace VELSATO.Imaging
     class Dither
     {
         /// <summary>
-        /// Indexed [row, column]; holds grey values 0..255 after scaling, then 0/1 after diffusion
+        /// Indexed [row, column]; holds grey values 0..255 after scaling, then 0/255 after diffusion
         /// for the pixels the diffusion loop visits.
         /// </summary>
         public int[,] DitheringArray;
@@ -85,10 +85,12 @@ namespace VELSATO.Imaging
             //
             //  Faktor zur Skalierung wird ermittelt
             //
+            // An image of one grey value has nothing to stretch and keeps its values.
             double Faktor = 255d / (groesstes - kleinstes);
-            if (Faktor == 0)
+            if (double.IsInfinity(Faktor))
             {
                 Faktor = 1;
+                kleinstes = 0;
             }
             //
             //  Bild wird skaliert
@@ -205,9 +207,9 @@ namespace VELSATO.Imaging
             {
                 for (nZeile = 0; nZeile < Hoehe; nZeile++)
                 {
-                    // Only 0 becomes black; any other value, including unvisited border pixels,
-                    // becomes white.
-                    if (DitheringArray[nZeile, nSpalte] == 0)
+                    // Below 128 becomes black, as in the diffusion, so unvisited border pixels
+                    // keep their shade.
+                    if (DitheringArray[nZeile, nSpalte] < 128)
                     {
                         Farbewahl = Farbe0;
                     }
@@ -221,6 +223,8 @@ namespace VELSATO.Imaging
                     Monobild.SetPixel(nSpalte, nZeile, Farbewahl);
                 }
             }
+            Zwischenbild.Dispose();
+            Zwischenbild2.Dispose();
             return Monobild;
         }
         //
@@ -276,7 +280,7 @@ namespace VELSATO.Imaging
             else
             {
                 Divisor = (DitheringArray[Zeile, Spalte] - 255) / divider;
-                DitheringArray[Zeile, Spalte] = 1;
+                DitheringArray[Zeile, Spalte] = 255;
             }
             if (lDithering == Ditheringalgorithm.FloydSteinberg)
             {

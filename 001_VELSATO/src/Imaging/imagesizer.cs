@@ -24,7 +24,7 @@ namespace VELSATO.Imaging
             Size SizeNew = new Size();
 
             // Any failure, including a zero limit that gives an infinite factor or a null source,
-            // ends in the catch and returns a Bitmap built as 0x0 instead of throwing.
+            // ends in the catch and returns a blank 1x1 Bitmap, the smallest GDI+ makes, instead of throwing.
             try
             {
                 // Both factors are source size over the limit, so the larger one marks the side
@@ -70,7 +70,7 @@ namespace VELSATO.Imaging
             }
             catch
             {
-                Bitmap empty = new Bitmap(0,0);
+                Bitmap empty = new Bitmap(1, 1);
                 return empty;
             }
 
@@ -119,7 +119,7 @@ namespace VELSATO.Imaging
             }
             catch
             {
-                Bitmap empty = new Bitmap(0, 0);
+                Bitmap empty = new Bitmap(1, 1);
                 return empty;
             }
 
@@ -180,6 +180,7 @@ namespace VELSATO.Imaging
                     // default interpolation and pixel format of that constructor apply instead of
                     // the nearest neighbour drawing used elsewhere.
                     Bitmap bitmap = new Bitmap(Imgbmp, SizeNew);
+                    bmpOrg.Dispose();
 
                     //Save the new picture
                     if (Directory.Exists(Path.GetDirectoryName(strTarget)))
@@ -193,6 +194,7 @@ namespace VELSATO.Imaging
                     {
                         bError = true;//The Directory doesn't exists
                     }
+                    bitmap.Dispose();
                 }
             }
             catch
@@ -261,6 +263,8 @@ namespace VELSATO.Imaging
                     // sampled edge fills the border without changing the aspect ratio.
                     graphics.DrawImage(Imgbmp, -1, -1, SizeNew.Width + 1, SizeNew.Height + 1);//To Avoid any lateral blank spot decrease in 1, increase in 2, this allows to maintain the ratio between width and height, and avoid the blank spot in the this resize.
                     graphics.Dispose();
+                    ImageFormat ifRawFormat = bmpOrg.RawFormat;
+                    bmpOrg.Dispose();
 
                     //Save the new picture
                     if (Directory.Exists(Path.GetDirectoryName(strTarget)))
@@ -270,12 +274,13 @@ namespace VELSATO.Imaging
                         string strPath = Path.GetDirectoryName(strTarget);
                         // RawFormat is read from the loaded source, so the output encoder matches
                         // the input file type.
-                        bitmap.Save(strPath + "\\" + strFileName + strFileExtension, bmpOrg.RawFormat);
+                        bitmap.Save(strPath + "\\" + strFileName + strFileExtension, ifRawFormat);
                     }
                     else
                     {
                         bError = true;//The Directory doesn't exists
                     }
+                    bitmap.Dispose();
                 }
             }
             catch
@@ -310,7 +315,7 @@ namespace VELSATO.Imaging
             }
             catch
             {
-                bitmap = (new Bitmap(0, 0));
+                bitmap = (new Bitmap(1, 1));
                 return bitmap;
             }
         }//ResizeImageBySize(Bitmap bmpOrg, int iNewHeight, int iNewWidth)
@@ -378,6 +383,7 @@ namespace VELSATO.Imaging
                     SizeNew = new Size(iNewWidth, iNewHeight);
                     ImgbmpOrg = bmpOrg;
                     bitmap = new Bitmap(ImgbmpOrg, SizeNew);
+                    bmpOrg.Dispose();
                     if (Directory.Exists(Path.GetDirectoryName(strTarget)))
                     {
                         string strFileName = Path.GetFileNameWithoutExtension(strTarget);
@@ -389,6 +395,7 @@ namespace VELSATO.Imaging
                     {
                         bError = true;//No existe el Directorio especificado
                     }
+                    bitmap.Dispose();
                 }
             }
             catch
@@ -396,7 +403,7 @@ namespace VELSATO.Imaging
                 bError = true;
             }
 
-            return bError;
+            return !bError;
 
         }//ResizeImageBySize(String strSource, string strTarget, int iNewHeight, int iNewWidth, ImageFormat ifSaveType)
         /// <summary>
@@ -433,17 +440,20 @@ namespace VELSATO.Imaging
                     SizeNew = new Size(iNewWidth, iNewHeight);
                     ImgbmpOrg = bmpOrg;
                     bitmap = new Bitmap(ImgbmpOrg, SizeNew);
+                    ImageFormat ifRawFormat = bmpOrg.RawFormat;
+                    bmpOrg.Dispose();
                     if (Directory.Exists(Path.GetDirectoryName(strTarget)))
                     {
                         string strFileName = Path.GetFileNameWithoutExtension(strTarget);
                         string strFileExtension = Path.GetExtension(strSource);
                         string strPath = Path.GetDirectoryName(strTarget);
-                        bitmap.Save(strPath + "\\" + strFileName + strFileExtension, bmpOrg.RawFormat);
+                        bitmap.Save(strPath + "\\" + strFileName + strFileExtension, ifRawFormat);
                     }
                     else
                     {
                         bError = true;//No existe el Directorio especificado
                     }
+                    bitmap.Dispose();
                 }
             }
             catch
@@ -451,7 +461,7 @@ namespace VELSATO.Imaging
                 bError = true;
             }
 
-            return bError;
+            return !bError;
 
         }//ResizeImageBySize(String strSource, string strTarget, int iNewHeight, int iNewWidth)
 
@@ -477,7 +487,7 @@ namespace VELSATO.Imaging
             }
             catch
             {
-                bitmap = new Bitmap(0, 0);
+                bitmap = new Bitmap(1, 1);
                 return bitmap;
             }
         }//ResizeImageByFaktor(Bitmap bmpOrg, double iHeightFactor, double iWidthFactor)
@@ -545,6 +555,7 @@ namespace VELSATO.Imaging
                     SizeNew = new Size((int)((double)bmpOrg.Width * iWidthFactor), (int)((double)bmpOrg.Height * iHeightFactor));
                     ImgbmpOrg = bmpOrg;
                     bitmap = new Bitmap(ImgbmpOrg, SizeNew);
+                    bmpOrg.Dispose();
                     if (Directory.Exists(Path.GetDirectoryName(strTarget)))
                     {
                         string strFileName = Path.GetFileNameWithoutExtension(strTarget);
@@ -556,6 +567,7 @@ namespace VELSATO.Imaging
                     {
                         bError = true;//No existe el Directorio especificado
                     }
+                    bitmap.Dispose();
                 }
             }
             catch
@@ -563,7 +575,7 @@ namespace VELSATO.Imaging
                 bError = true;
             }
 
-            return bError;
+            return !bError;
 
         }//ResizeImageByFaktor(String strSource, string strTarget, int iHeightFactor, int iWidthFactor, ImageFormat ifSaveType)
         /// <summary>
@@ -600,17 +612,20 @@ namespace VELSATO.Imaging
                     SizeNew = new Size((int)((double)bmpOrg.Width * iWidthFactor), (int)((double)bmpOrg.Height * iHeightFactor));
                     ImgbmpOrg = bmpOrg;
                     bitmap = new Bitmap(ImgbmpOrg, SizeNew);
+                    ImageFormat ifRawFormat = bmpOrg.RawFormat;
+                    bmpOrg.Dispose();
                     if (Directory.Exists(Path.GetDirectoryName(strTarget)))
                     {
                         string strFileName = Path.GetFileNameWithoutExtension(strTarget);
                         string strFileExtension = Path.GetExtension(strSource);
                         string strPath = Path.GetDirectoryName(strTarget);
-                        bitmap.Save(strPath + "\\" + strFileName + strFileExtension, bmpOrg.RawFormat);
+                        bitmap.Save(strPath + "\\" + strFileName + strFileExtension, ifRawFormat);
                     }
                     else
                     {
                         bError = true;//No existe el Directorio especificado
                     }
+                    bitmap.Dispose();
                 }
             }
             catch
@@ -618,7 +633,7 @@ namespace VELSATO.Imaging
                 bError = true;
             }
 
-            return bError;
+            return !bError;
 
         }//ResizeImageByFaktor(String strSource, string strTarget, int iHeightFactor, int iWidthFactor)
         /// <summary>

@@ -21,11 +21,11 @@ namespace VELSATO.Imaging {
     /// </summary>
     public static int ReadBmp2ByteArray(string strFileName, ref byte[] bData, ref int iImageWidth, ref int iImageHeight, ref int iBitsPerPixel) {
       try {
-        Bitmap bmpInput = new Bitmap(strFileName);
+        using (Bitmap bmpInput = new Bitmap(strFileName)) {
+          int iStatus = ReadBmp2ByteArray(bmpInput, ref bData, ref iImageWidth, ref iImageHeight, ref iBitsPerPixel);
 
-        int iStatus = ReadBmp2ByteArray(bmpInput, ref bData, ref iImageWidth, ref iImageHeight, ref iBitsPerPixel);
-
-        return iStatus;
+          return iStatus;
+        }
       }
       catch {
         return -1;
@@ -80,11 +80,8 @@ namespace VELSATO.Imaging {
         ms.Read(bData, 0, (int)(ms.Length - iHeaderLen));
 
 
-        // Bytes per pixel from data size over pixel count, e.g. 30000 bytes for 100x100 gives 3.0.
-        float bpp = (float)(ms.Length - iHeaderLen) / (float)(iImageHeight * iImageWidth);
-        // This stores the reciprocal of bytes per pixel, so 3.0 yields 0, not 24; callers must not
-        // read it as bits per pixel.
-        iBitsPerPixel = System.Convert.ToInt16(1 / bpp);
+        // The bit depth of the pixel format, e.g. 24 for 24-bit RGB.
+        iBitsPerPixel = Image.GetPixelFormatSize(bmpInput.PixelFormat);
 
         ms.Close();
         ms.Dispose();

@@ -67,10 +67,12 @@ namespace VELSATO.Imaging
             MeanGray = MeanGray / (Bildhöhe * Bildbreite);
             // Stretches minGray..maxGray onto 0..255. Example: min 50 and max 200 give Faktor 1.7,
             // so gray 125 becomes (125-50)*1.7 = 127.5, stored as 127.
+            // An image of one gray value has nothing to stretch and keeps its values.
             double Faktor = 255d / (maxGray - minGray);
-            if (Faktor==0f)
+            if (double.IsInfinity(Faktor))
             {
                 Faktor = 1f;
+                minGray = 0;
             }
             //Kontrast verstärken
             for (X = 0; X < Bildhöhe; X++)
@@ -98,7 +100,7 @@ namespace VELSATO.Imaging
             // These ranges keep every diffusion target inside the array. Floyd-Steinberg writes
             // one column left or right and one row down. Fans writes two columns left. The wider
             // matrices write two rows down and two columns either way. Pixels outside a range are
-            // never quantised, so in the output step any nonzero value there shows white.
+            // never quantised, so in the output step they are compared with 128 like the others.
             if (lDithering == Ditheringalgorithm.FloydSteinberg)
             {
                 XStart = 0;
@@ -137,9 +139,9 @@ namespace VELSATO.Imaging
                 for (X = 0; X < Bildbreite; X++)
                 {
                     Color lColor;
-                    // After quantising, 0 means black and 1 means white. Any other value also
-                    // counts as white.
-                    if (DitheringArray[X,Y] == 0)
+                    // After quantising, 0 means black and 255 white; a pixel never quantised is
+                    // black below 128.
+                    if (DitheringArray[X,Y] < 128)
                     {
                         lColor = lColorBlack;
                     }
@@ -201,7 +203,7 @@ namespace VELSATO.Imaging
             else                                                        // das Pixel soll weiss werden
             {
                 NewError = (DitheringArray[Zeile, Spalte] - 255) / Divisor;      // Fehlerberechnung
-                DitheringArray[Zeile, Spalte] = 1;                          // Dithering-Pixel wird weiss
+                DitheringArray[Zeile, Spalte] = 255;                        // Dithering-Pixel wird weiss
             }
 
             if (lDithering == Ditheringalgorithm.FloydSteinberg)                // Fehler-Diffusionsmatrix <Floyd>
@@ -223,7 +225,7 @@ namespace VELSATO.Imaging
                 DitheringArray[Zeile + 1, Spalte - 2] += NewError * 3;
                 DitheringArray[Zeile + 2, Spalte - 2] += NewError;
                 DitheringArray[Zeile + 1, Spalte - 1] += NewError * 5;
-                DitheringArray[Zeile + 2, Spalte - 1] += NewError * 8;
+                DitheringArray[Zeile + 2, Spalte - 1] += NewError * 3;
                 DitheringArray[Zeile + 1, Spalte] += NewError * 7;
                 DitheringArray[Zeile + 2, Spalte] += NewError * 5;
                 DitheringArray[Zeile, Spalte + 1] += NewError * 7;

@@ -53,9 +53,9 @@ namespace VELSATO.Imaging {
         return bmpResized;
       }
       catch {
-        // On any failure, including a zero limit, a 0x0 Bitmap is requested; GDI+ rejects zero
-        // sizes, so this line itself can throw out of the method.
-        return new Bitmap(0, 0);
+        // On any failure, including a zero limit, a blank 1x1 Bitmap is returned, the smallest that
+        // GDI+ makes.
+        return new Bitmap(1, 1);
       }
     }
     
@@ -98,6 +98,7 @@ namespace VELSATO.Imaging {
           // The Bitmap(Image, Size) constructor scales with the default interpolation, unlike the
           // bicubic path in the Bitmap overload.
           Bitmap bmpResized = new Bitmap(imgToResize, _NewHeightAndWidth); 
+          bmpOrg.Dispose();
             
           // An existing target directory is required; it is never created.
           if (Directory.Exists(Path.GetDirectoryName(strTarget))) {
@@ -110,6 +111,7 @@ namespace VELSATO.Imaging {
           else {
             bError = true;
           }
+          bmpResized.Dispose();
         }
       }
       catch {
@@ -169,6 +171,8 @@ namespace VELSATO.Imaging {
           // border along the top and left.
           grDraw.DrawImage(imgToResize, -1, -1, _NewHeightAndWidth.Width+1, _NewHeightAndWidth.Height+1);
           grDraw.Dispose();
+          ImageFormat ifRawFormat = bmpOrg.RawFormat;
+          bmpOrg.Dispose();
             
           if (Directory.Exists(Path.GetDirectoryName(strTarget))) {
             string strFilename = Path.GetFileNameWithoutExtension(strTarget);
@@ -177,11 +181,12 @@ namespace VELSATO.Imaging {
             
             // RawFormat of the source decides the encoding, so a format GDI+ cannot encode makes
             // Save throw and the method return false.
-            bmpResized.Save(strDir + "\\" + strFilename + strExtension, bmpOrg.RawFormat);
+            bmpResized.Save(strDir + "\\" + strFilename + strExtension, ifRawFormat);
           }
           else {
             bError = true;
           }
+          bmpResized.Dispose();
         }
       }
       catch {
@@ -205,7 +210,7 @@ namespace VELSATO.Imaging {
         return bmpResized;
       }
       catch {
-        return new Bitmap(0, 0);
+        return new Bitmap(1, 1);
       }
     }
 
@@ -254,6 +259,7 @@ namespace VELSATO.Imaging {
           imgToResize = bmpOrg;
 
           bmpResized = new Bitmap(imgToResize, _NewHeightAndWidth);
+          bmpOrg.Dispose();
 
 
           if (Directory.Exists(Path.GetDirectoryName(strTarget))) {
@@ -267,6 +273,7 @@ namespace VELSATO.Imaging {
           else {
             bError = true;
           }
+          bmpResized.Dispose();
 
         }
       }
@@ -275,11 +282,11 @@ namespace VELSATO.Imaging {
       }
 
 
-      return (bError);
+      return (bError == false);
     }
     
     /// <summary>
-    /// Also returns true on failure; the source extension and RawFormat are reused for saving.
+    /// Returns true on success; the source extension and RawFormat are reused for saving.
     /// </summary>
     public static bool ResizeImageBySize(string strSource, string strTarget, int iNewHeight, int iNewWidth) {
       bool bError = false;
@@ -303,6 +310,8 @@ namespace VELSATO.Imaging {
           imgToResize = bmpOrg;
 
           bmpResized = new Bitmap(imgToResize, _NewHeightAndWidth);
+          ImageFormat ifRawFormat = bmpOrg.RawFormat;
+          bmpOrg.Dispose();
 
 
           if (Directory.Exists(Path.GetDirectoryName(strTarget))) {
@@ -311,11 +320,12 @@ namespace VELSATO.Imaging {
             string strDir = Path.GetDirectoryName(strTarget);
 
 
-            bmpResized.Save(strDir + "\\" + strFilename + strExtension, bmpOrg.RawFormat);
+            bmpResized.Save(strDir + "\\" + strFilename + strExtension, ifRawFormat);
           }
           else {
             bError = true;
           }
+          bmpResized.Dispose();
 
         }
       }
@@ -324,7 +334,7 @@ namespace VELSATO.Imaging {
       }
 
 
-      return (bError);
+      return (bError == false);
     }
 
 
@@ -343,7 +353,7 @@ namespace VELSATO.Imaging {
         return bmpResized;
       }
       catch {
-        return new Bitmap(0, 0);
+        return new Bitmap(1, 1);
       }
       
     }
@@ -394,6 +404,7 @@ namespace VELSATO.Imaging {
           imgToResize = bmpOrg;
 
           bmpResized = new Bitmap(imgToResize, _NewHeightAndWidth);
+          bmpOrg.Dispose();
 
 
           if (Directory.Exists(Path.GetDirectoryName(strTarget))) {
@@ -407,6 +418,7 @@ namespace VELSATO.Imaging {
           else {
             bError = true;
           }
+          bmpResized.Dispose();
 
         }
       }
@@ -415,7 +427,7 @@ namespace VELSATO.Imaging {
       }
 
 
-      return (bError);
+      return (bError == false);
     }
 
     public static bool ResizeImageByFaktor(string strSource, string strTarget, int iHeightFactor, int iWidthFactor) {
@@ -441,6 +453,8 @@ namespace VELSATO.Imaging {
           imgToResize = bmpOrg;
 
           bmpResized = new Bitmap(imgToResize, _NewHeightAndWidth);
+          ImageFormat ifRawFormat = bmpOrg.RawFormat;
+          bmpOrg.Dispose();
 
 
           if (Directory.Exists(Path.GetDirectoryName(strTarget))) {
@@ -449,11 +463,12 @@ namespace VELSATO.Imaging {
             string strDir = Path.GetDirectoryName(strTarget);
 
 
-            bmpResized.Save(strDir + "\\" + strFilename + strExtension, bmpOrg.RawFormat);
+            bmpResized.Save(strDir + "\\" + strFilename + strExtension, ifRawFormat);
           }
           else {
             bError = true;
           }
+          bmpResized.Dispose();
 
         }
       }
@@ -462,7 +477,7 @@ namespace VELSATO.Imaging {
       }
 
 
-      return (bError);
+      return (bError == false);
     }
 
     // Hilfsfunktion
