@@ -3,8 +3,8 @@
 // EasyPrinter sends: fixed reply lengths, silence after write-only commands, a card that arrives
 // after enable or feed and leaves after eject or print, settings read back as written, per card
 // RFID number, magnetic stripe and direction data, AUX loopback in transparent mode, and a boot
-// loader that keeps the flash image it is sent. The USB replacement (stubs/usbintf) reaches
-// it over the same port.
+// loader that keeps the flash image it is sent. A reply longer than one byte comes in two parts.
+// The USB replacement (stubs/usbintf) reaches it over the same port.
 //
 // Each printed job is written to <dir>/last-job.txt, one element a line:
 //   job <n> / area <from> <to> / erase L<type> <digits> / raster <y> <hex> /
@@ -208,7 +208,13 @@ namespace PrinterStandIn
 
         void Reply(byte[] b)
         {
-            _Net.Write(b, 0, b.Length);
+            // a network module passes a reply on as the printer sends it: the first byte comes
+            // on its own, the rest a moment later
+            int first = Math.Min(1, b.Length);
+            _Net.Write(b, 0, first);
+            if (first == b.Length) return;
+            Thread.Sleep(20);
+            _Net.Write(b, first, b.Length - first);
         }
 
         static string Signed(int v) { return (v < 0 ? "-" : "+") + Math.Abs(v).ToString("D3"); }

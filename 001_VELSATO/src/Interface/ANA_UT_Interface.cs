@@ -433,6 +433,7 @@ namespace VELSATO.Interface
 
         protected override void Dispose(bool fDisposing)
         {
+            if (fDisposing && _IsOpen) ClosePort();
             base.Dispose(fDisposing);
             _seTimer = null;
         }
@@ -528,6 +529,8 @@ namespace VELSATO.Interface
                 _mBytesToReceive = iBytesToRecv;
                 _mBytesReceivedUntilNow = 0;
                 mTimeout = false;
+                // A reply that does not come within the default timeout is reported as a timeout.
+                timerTimeout = new System.Threading.Timer(new TimerCallback(TimeoutCallbackFunc), null, _comTimeout, System.Threading.Timeout.Infinite);
 
                 byte[] b = new byte[iBytesToSend];
                 // bDataToSend must hold at least iBytesToSend bytes. BlockCopy throws otherwise,
@@ -540,9 +543,10 @@ namespace VELSATO.Interface
                     DoLogging("SEND Recv of " + iBytesToSend.ToString() + " Bytes Started!");
                     DoLogging("SEND Recv Hex: " + StringUtils.ConvertDataToHexString(bDataToSend, iBytesToSend));
                     DoLogging("SEND Recv Asc: " + StringUtils.ConvertDataToString(bDataToSend, iBytesToSend, true));
-                    // SendDataPacket catches its own errors packet by packet, so this catch mainly
-                    // sees exceptions from the logging and the hex/ascii conversions.
+                    // SendDataPacket passes on socket errors; this catch also sees exceptions from
+                    // the logging and the hex/ascii conversions.
                     SendDataPacket(ref b, iBytesToSend);
+                    iRet = iBytesToSend;
                     DoLogging("SEND Recv Ended!");
                     DoLogging("---------------------------------------------------------");
                 }
@@ -584,10 +588,11 @@ namespace VELSATO.Interface
 
             if (_IsOpen && (_uc != null))
             {
-                // Same sequence as the overload without a timeout.
+                // Same sequence as the overload without a timeout, with the caller's timeout.
                 _mBytesToReceive = iBytesToRecv;
                 _mBytesReceivedUntilNow = 0;
                 mTimeout = false;
+                timerTimeout = new System.Threading.Timer(new TimerCallback(TimeoutCallbackFunc), null, iTimeout, System.Threading.Timeout.Infinite);
 
                 byte[] b = new byte[iBytesToSend];
                 System.Buffer.BlockCopy(bDataToSend, 0, b, 0, iBytesToSend);
@@ -599,6 +604,7 @@ namespace VELSATO.Interface
                     DoLogging("SEND Recv Hex: " + StringUtils.ConvertDataToHexString(bDataToSend, iBytesToSend));
                     DoLogging("SEND Recv Asc: " + StringUtils.ConvertDataToString(bDataToSend, iBytesToSend, true));
                     SendDataPacket(ref b, iBytesToSend);
+                    iRet = iBytesToSend;
                     DoLogging("SEND Recv Ended!");
                     DoLogging("---------------------------------------------------------");
                 }
@@ -653,6 +659,7 @@ namespace VELSATO.Interface
                     DoLogging("SEND Hex: " + StringUtils.ConvertDataToHexString(bDataToSend, iBytesToSend));
                     DoLogging("SEND Asc: " + StringUtils.ConvertDataToString(bDataToSend, iBytesToSend, true));
                     SendDataPacket(ref b, iBytesToSend);
+                    iRet = iBytesToSend;
                     DoLogging("SEND ended!");
                     DoLogging("---------------------------------------------------------");
                 }
@@ -712,11 +719,13 @@ namespace VELSATO.Interface
                     // this is once caused by an ethernet transciever that cuts the
                     // cable after 15 seconds without data
                     Logger _slogger = new Logger();
-                    // A socket error is only logged, and the loop carries on with the next packet.
+                    // A socket error is logged and ends the send; it reaches the caller, and the
+                    // timeout ends an outstanding request.
                     _slogger.FileName = @"c:\ANA-U\Network.log";
                     _slogger.AppendToLogFile = true;
                     _slogger.LogToFile_Date("Receive Socket Exception " + se.Message);
                     _slogger.StopLogging();
+                    throw;
                 }
                 catch
                 {
@@ -778,6 +787,8 @@ namespace VELSATO.Interface
             {
                 byte[] receiveData = (byte[])result.AsyncState;
                 numBytesRead = _uc.EndReceive(result);
+                // a TCP read without any data is the peer's disconnect
+                if ((numBytesRead == 0) && (_ProtType == ProtocolType.Tcp)) throw new System.IO.IOException("Disconnected");
                 Buffer.BlockCopy(receiveData, 0, _DeliverBytes, 0, numBytesRead);
 
                 // start to receive again
@@ -823,6 +834,13 @@ namespace VELSATO.Interface
                 _slogger.AppendToLogFile = true;
                 _slogger.LogToFile_Date("Receive Socket Exception " + se.Message);
                 _slogger.StopLogging();
+
+                // a UDP socket stays usable: start to receive again; the timeout ends a request
+                if (_ProtType == ProtocolType.Udp)
+                {
+                    byte[] dummyDataBuffer = new byte[1024];
+                    _uc.BeginReceive(dummyDataBuffer, 0, dummyDataBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), dummyDataBuffer);
+                }
             }
             catch
             {

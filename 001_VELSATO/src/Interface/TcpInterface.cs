@@ -19,6 +19,8 @@ namespace VELSATO.Interface
 		private NetworkStream _NetStream = null;
 		private bool _IsOpen = false;
 		private int _Timeout;
+		private int _ReplyTimeout;
+		private byte[] _ReadBuffer;
 		private readonly object _ReadLock = new object();
 		#endregion
 
@@ -195,6 +197,7 @@ namespace VELSATO.Interface
 				_mBytesReceivedUntilNow = 0;
 				mTimeout = false;
 				_Timeout = 0;
+				_ReplyTimeout = Timeout;
 				
 				// The timer may have been disposed by an earlier timeout, so it is recreated here.
 				if (timerReadIntervall == null)
@@ -247,6 +250,7 @@ namespace VELSATO.Interface
 				_mBytesReceivedUntilNow = 0;
 				mTimeout = false;
 				_Timeout = 0;
+				_ReplyTimeout = iTimeout;
 
 				if (timerReadIntervall == null)
 				{
@@ -395,8 +399,8 @@ namespace VELSATO.Interface
 		}
 
 		/// <summary>
-		/// Only arms the receive state. The data arrives later through DoDataReceived, and iTimeout
-		/// is not used.
+		/// Only arms the receive state with the default timeout. The data arrives later through
+		/// DoDataReceived, and iTimeout is not used.
 		/// </summary>
 		public override int Receive(int iBytesToRecv, int iTimeout = 0)
 		{
@@ -407,6 +411,7 @@ namespace VELSATO.Interface
 				_mBytesReceivedUntilNow = 0;
 				mTimeout = false;
 				_Timeout = 0;
+				_ReplyTimeout = Timeout;
 
 				if (timerReadIntervall == null)
 				{
@@ -421,9 +426,10 @@ namespace VELSATO.Interface
 		}
 
 		/// <summary>
-		/// Timer callback runs every 5 ms on a thread-pool thread. It counts ticks against Timeout
-		/// and reads one byte at a time into a 4096-byte buffer that is fresh on each tick. A tick
-		/// that finds an earlier one still reading returns at once, so one tick reads at a time.
+		/// Timer callback runs every 5 ms on a thread-pool thread. It counts ticks against the
+		/// request's timeout and reads one byte at a time into a 4096-byte buffer that is kept
+		/// until the reply is complete. A tick that finds an earlier one still reading returns at
+		/// once, so one tick reads at a time.
 		/// </summary>
 		private void ReadCallbackFunc(object state)
 		{
@@ -432,7 +438,9 @@ namespace VELSATO.Interface
 				return;
 			}
 
-			byte[] buffer2 = new byte[4096];
+			// a new buffer for each reply, so a delivered one is not written again
+			if (_mBytesReceivedUntilNow == 0) _ReadBuffer = new byte[4096];
+			byte[] buffer2 = _ReadBuffer;
 			if (!mTimeout)
 			{
 				if (_mBytesToReceive != 0)
@@ -443,7 +451,7 @@ namespace VELSATO.Interface
 					}
 					// Timeout is measured in ticks of roughly 5 ms. It is checked on the next
 					// tick, after this read.
-					if (_Timeout > Timeout)
+					if (_Timeout > _ReplyTimeout)
 					{
 						mTimeout = true;
 					}
@@ -451,8 +459,8 @@ namespace VELSATO.Interface
 
 				try
 				{
-					// The buffer is local to this tick, so a reply that spans ticks reaches
-					// DoDataReceived with the earlier bytes zeroed. Their count is still kept.
+					// A reply that spans ticks goes on in the same buffer. Bytes that come while
+					// no reply is expected are read and dropped.
 					while (_NetStream.DataAvailable)
 					{
 						int BytesRead = 0;
@@ -464,10 +472,11 @@ namespace VELSATO.Interface
 						catch
 						{
 							BytesRead = 0;
+							break;
 						}
 						
 						
-						if (BytesRead > 0)
+						if ((BytesRead > 0) && (_mBytesToReceive != 0))
 						{
 							_mBytesReceivedUntilNow++;
 						}
