@@ -24,6 +24,7 @@ namespace VELSATO
         private string _FileName;
         private bool _KeepLogFileOpen = true;
         private bool _AppendToLogFile = true;
+        private bool _LogFileStarted = false;
         //----Properties
         /// <summary>
         /// Gets/Sets filename of the LogFile
@@ -72,15 +73,16 @@ namespace VELSATO
             {
                 if (swLogger == null)
                 {
-                    // The append flag applies only when the writer is opened; with KeepLogFileOpen
-                    // off and append off, each entry overwrites the file.
-                    swLogger = new StreamWriter(_FileName, _AppendToLogFile);
+                    // With append off only the first opening overwrites the file; later entries
+                    // are appended, also when the writer is reopened for each entry. Each line is
+                    // flushed to disk at once.
+                    swLogger = new StreamWriter(_FileName, _AppendToLogFile || _LogFileStarted);
+                    swLogger.AutoFlush = true;
+                    _LogFileStarted = true;
                 }
                 swLogger.WriteLine(strLogEntry);
                 if (!_KeepLogFileOpen)
                 {
-                    // Disposing flushes the line to disk; while the file is kept open, output may
-                    // stay buffered until StopLogging.
                     swLogger.Dispose();
                     swLogger = null;
                 }
@@ -102,13 +104,13 @@ namespace VELSATO
         public int LogToFile_Date(string strLogEntry)
         {
             string strLogComplete;
-            // Now is read separately for each part, so parts can come from different instants
-            // across a second boundary.
-            strLogComplete = System.DateTime.Now.ToShortDateString() + "_" +
-                             System.DateTime.Now.Hour.ToString("D02") + ":" +
-                             System.DateTime.Now.Minute.ToString("D02") + ":" +
-                             System.DateTime.Now.Second.ToString("D02") + "." +
-                             System.DateTime.Now.Millisecond.ToString("D03") +
+            // Now is read once, so all parts come from the same instant.
+            System.DateTime dtNow = System.DateTime.Now;
+            strLogComplete = dtNow.ToShortDateString() + "_" +
+                             dtNow.Hour.ToString("D02") + ":" +
+                             dtNow.Minute.ToString("D02") + ":" +
+                             dtNow.Second.ToString("D02") + "." +
+                             dtNow.Millisecond.ToString("D03") +
                              " :: " + strLogEntry;
             return LogToFile(strLogComplete);
         }

@@ -6,6 +6,7 @@ namespace VELSATO {
     private StreamWriter swLogger;
     private bool _KeepLogFileOpen = true;
     private bool _AppendToLogFile = true;
+    private bool _LogFileStarted = false;
 
     private string _FileName;
 
@@ -58,15 +59,18 @@ namespace VELSATO {
 
       try {
         // The writer is created lazily and, with KeepLogFileOpen true, kept open across calls
-        // until StopLogging closes it.
+        // until StopLogging closes it. Each line is flushed at once; with append off only the
+        // first opening overwrites the file.
         if (swLogger == null) {
-          swLogger = new StreamWriter(_FileName, _AppendToLogFile);
+          swLogger = new StreamWriter(_FileName, _AppendToLogFile || _LogFileStarted);
+          swLogger.AutoFlush = true;
+          _LogFileStarted = true;
         }
         
         swLogger.WriteLine(strLogEntry);
         
-        // Disposing after each entry flushes it to disk at once, at the cost of reopening the file
-        // on every call.
+        // Disposing after each entry releases the file, at the cost of reopening it on every
+        // call.
         if (_KeepLogFileOpen == false) {
           swLogger.Dispose();
           swLogger = null; 
@@ -81,13 +85,14 @@ namespace VELSATO {
 
     public int LogToFile_Date(string strLogEntry) {
       
-      // DateTime.Now is read once per field, so fields can come from different instants across a
-      // second boundary; the date part follows the current culture.
-      return LogToFile(DateTime.Now.ToShortDateString() + "_" + 
-                       DateTime.Now.Hour.ToString("D02") + ":" +
-                       DateTime.Now.Minute.ToString("D02") + ":" +
-                       DateTime.Now.Second.ToString("D02") + "." +
-                       DateTime.Now.Millisecond.ToString("D03") +
+      // DateTime.Now is read once, so all fields come from the same instant; the date part
+      // follows the current culture.
+      DateTime dtNow = DateTime.Now;
+      return LogToFile(dtNow.ToShortDateString() + "_" + 
+                       dtNow.Hour.ToString("D02") + ":" +
+                       dtNow.Minute.ToString("D02") + ":" +
+                       dtNow.Second.ToString("D02") + "." +
+                       dtNow.Millisecond.ToString("D03") +
                        " :: " +
                        strLogEntry);
 

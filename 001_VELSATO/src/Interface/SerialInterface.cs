@@ -14,6 +14,7 @@ namespace VELSATO.Interface
 
 		private System.Timers.Timer _DataReceivedEventTimer = null;
 		private int _TimeoutCount = 0;
+		private int _ReplyTimeout = 0;
 
 		protected SerialPort comPort = new SerialPort();
 		protected Parity _parity;
@@ -121,9 +122,8 @@ namespace VELSATO.Interface
 			if (comPort.BytesToRead>0)
 			{		
 				int iRead = comPort.BytesToRead;
-				// The buffer is fixed at 2048 bytes, but iRead comes from BytesToRead, so a larger
-				// burst makes Read throw.
-				byte[] buffer = new byte[2048];
+				// The buffer takes all that BytesToRead reports.
+				byte[] buffer = new byte[iRead];
 
 				comPort.Read(buffer, 0, iRead);
 				RingBuffer.AddData(buffer, iRead);
@@ -222,10 +222,11 @@ namespace VELSATO.Interface
                 comPort.DataBits = _dataBits;
                 comPort.Parity = _parity;
                 comPort.StopBits = _stopBits;
-                // RTS handshake, with RTS and DTR raised before Open.
+                // RTS handshake, with RTS and DTR raised before Open; RTS is set before the
+                // handshake, which then controls it.
+                comPort.RtsEnable = true;
                 comPort.Handshake = Handshake.RequestToSend;
                 comPort.ReadBufferSize = 4096;
-                comPort.RtsEnable = true;
                 comPort.DtrEnable = true;
 
                 DoLogging("COM-Port opening:");
@@ -281,6 +282,7 @@ namespace VELSATO.Interface
 				_mBytesToReceive = iBytesToRecv;
 				_mBytesReceivedUntilNow = 0;
 				mTimeout = false;
+				_ReplyTimeout = _comTimeout;
 				StartReceiveDataTimer(true);
 
 				try
@@ -313,6 +315,7 @@ namespace VELSATO.Interface
 				_mBytesToReceive = iBytesToRecv;
 				_mBytesReceivedUntilNow = 0;
 				mTimeout = false;
+				_ReplyTimeout = iTimeout;
 				StartReceiveDataTimer(true);
 
 				try
@@ -344,6 +347,7 @@ namespace VELSATO.Interface
 				_mBytesToReceive = iBytesToRecv;
 				_mBytesReceivedUntilNow = 0;
 				mTimeout = false;
+				_ReplyTimeout = _comTimeout;
 				StartReceiveDataTimer(true);
 			}	
 			else
@@ -422,10 +426,10 @@ namespace VELSATO.Interface
 			}
 			else if ((_mBytesToReceive > 0) || (_mBytesToReceive == -1))
 			{
-				// Elapsed time is counted in steps of RECEIVE_INTERVAL ms, so _comTimeout is
-				// effectively in milliseconds, to 5 ms resolution.
+				// Elapsed time is counted in steps of RECEIVE_INTERVAL ms, so the request's
+				// timeout is effectively in milliseconds, to 5 ms resolution.
 				_TimeoutCount += RECEIVE_INTERVAL;
-				if (_TimeoutCount > _comTimeout)
+				if (_TimeoutCount > _ReplyTimeout)
 				{						
 					// The timer is not re-armed after the error event, which ends this receive.
 					DoSendReceivedDataErrorEvent();

@@ -32,7 +32,7 @@ namespace VELSATO.Interface
         bool _IsOpen;
         IntPtr _hPrinter;
 
-        bool _WaitBusy;
+        volatile bool _WaitBusy;
 
         /// <summary>
         /// One-shot System.Timers timer that starts the event-driven receive on a pool thread after
@@ -425,6 +425,8 @@ namespace VELSATO.Interface
                             if (iBytesReadUntilSeperator > 0)
                             {
                                 iDataReceivedCount = iBytesReadUntilSeperator;
+                                // the read is done, so a handler may close the port
+                                _WaitBusy = false;
                                 DoDataReceived(-1, iDataReceivedCount, bDataReceived, false);
                                 bWaitForTimeout = true;
                                 break;
@@ -458,6 +460,7 @@ namespace VELSATO.Interface
                                 // Reset before the event fires, so a handler that starts a new
                                 // exchange is not confused by the old count.
                                 _mBytesToReceive = 0;
+                                _WaitBusy = false;
                                 DoDataReceived(iDataReceivedCount, iDataReceivedCount, bDataReceived, false);
                                 bWaitForTimeout = true;
                                 break;
@@ -471,9 +474,9 @@ namespace VELSATO.Interface
                 UsbBuffer = null;
                 bDataReceived = null;
                 GC.Collect();
+                _WaitBusy = false;
             }
 
-            _WaitBusy = false;
             return retValue;
         }
 

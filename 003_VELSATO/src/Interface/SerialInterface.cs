@@ -31,6 +31,7 @@ namespace VELSATO.Interface
         private System.Timers.Timer _DataReceivedEventTimer;
 
         private int _TimeoutCount;
+        private int _ReplyTimeout;
 
         #region Programm functions
         public SerialInterface()
@@ -94,7 +95,7 @@ namespace VELSATO.Interface
         /// <summary>
         /// The timer fires once per start, and this handler decides whether to re-arm it.
         /// Asynchronous mode always re-arms. Synchronous mode re-arms only while a request is
-        /// pending (a positive count or -1). Example: with Timeout 1000 the error event comes after
+        /// pending (a positive count or -1). Example: with a timeout of 1000 the error event comes after
         /// 201 ticks, because the count must exceed 1000.
         /// </summary>
         private void _DataReceivedEventTimer_Elapsed(object sender, ElapsedEventArgs e)
@@ -117,7 +118,7 @@ namespace VELSATO.Interface
                 if (_mBytesToReceive > 0 || _mBytesToReceive == -1)
                 {
                     _TimeoutCount += RECEIVE_INTERVAL;
-                    if (_TimeoutCount > _comTimeout)
+                    if (_TimeoutCount > _ReplyTimeout)
                     {
                         DoSendReceivedDataErrorEvent();
                         return;
@@ -151,7 +152,7 @@ namespace VELSATO.Interface
             if (comPort.BytesToRead > 0)
             {
                 int iReadLength = comPort.BytesToRead;
-                byte[] bData = new byte[2048];
+                byte[] bData = new byte[iReadLength];
                 comPort.Read(bData, 0, iReadLength);
                 RingBuffer.AddData(bData, iReadLength);
             }
@@ -258,9 +259,10 @@ namespace VELSATO.Interface
                 comPort.DataBits = _dataBits;
                 comPort.Parity = _parity;
                 comPort.StopBits = _stopBits;
+                // RTS is set before the handshake, which then controls it.
+                comPort.RtsEnable = true;
                 comPort.Handshake = Handshake.RequestToSend;
                 comPort.ReadBufferSize = 4096;
-                comPort.RtsEnable = true;
                 comPort.DtrEnable = true;
 
                 DoLogging("COM-Port opening:");
@@ -313,6 +315,7 @@ namespace VELSATO.Interface
                 _mBytesToReceive = iBytesToRecv;
                 _mBytesReceivedUntilNow = 0;
                 mTimeout = false;
+                _ReplyTimeout = _comTimeout;
 
                 StartReceiveDataTimer(true);
                 try
@@ -332,7 +335,7 @@ namespace VELSATO.Interface
             return iRet;
         }
         /// <summary>
-        /// Same sequence as the three-argument overload.
+        /// Same sequence as the three-argument overload, with the caller's timeout.
         /// </summary>
         public override int SendWithReceive(byte[] bDataToSend, int iBytesToSend, int iBytesToRecv, int iTimeout)
         {
@@ -345,6 +348,7 @@ namespace VELSATO.Interface
                 _mBytesToReceive = iBytesToRecv;
                 _mBytesReceivedUntilNow = 0;
                 mTimeout = false;
+                _ReplyTimeout = iTimeout;
 
                 StartReceiveDataTimer(true);
                 try
@@ -376,6 +380,7 @@ namespace VELSATO.Interface
                 _mBytesToReceive = iBytesToRecv;
                 _mBytesReceivedUntilNow = 0;
                 mTimeout = false;
+                _ReplyTimeout = _comTimeout;
                 
                 StartReceiveDataTimer(true);
             }
