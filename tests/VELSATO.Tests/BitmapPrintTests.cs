@@ -52,6 +52,14 @@ namespace VELSATO.Tests
                     Assert.True(black == Dot(raster[line], x), "line " + line + " dot " + x);
                 }
             }
+
+            // a bitmap that reaches past the top edge of the card prints up to that edge
+            TakeCard();
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.InitPrintData());
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.AddBitmap(16, 1130, bmp, 64, 32, EasyPrinter.Ditheringalgorithms.DA_NONE));
+            raster = Raster(PrintAndWait());
+            Assert.Equal(4, raster.Count(l => l.Any(b => b != 0)));
+            Assert.All(raster.Where(l => l.Any(b => b != 0)), l => Assert.True(Dot(l, 168)));
         }
 
         [Fact]

@@ -885,6 +885,8 @@ namespace VELSATO.Printer
                     _Retry++;
                     if (_Retry > 5)
                     {
+                        // no version known: the loader cannot go on
+                        ret = -1;
                         break;
                     }
                 }

@@ -151,17 +151,24 @@ namespace VELSATO.Printer
             // delays the next one.
             StopWorkTimer();
             _InWorkTimer = true;
-            TimerHandleRecvData();
-            if (_bfSignalTimerToStopp == 0)
+            // A handler that throws does not stop the ticks.
+            try
             {
-                StartWorkTimer();
+                TimerHandleRecvData();
             }
-            else
+            finally
             {
-                // Confirms the stop request, letting StopTimerSave's wait end.
-                _bfSignalTimerToStopp++;
+                if (_bfSignalTimerToStopp == 0)
+                {
+                    StartWorkTimer();
+                }
+                else
+                {
+                    // Confirms the stop request, letting StopTimerSave's wait end.
+                    _bfSignalTimerToStopp++;
+                }
+                _InWorkTimer = false;
             }
-            _InWorkTimer = false;
         }
         //
         //----Processed during every Timer tick
@@ -170,10 +177,18 @@ namespace VELSATO.Printer
         protected virtual void TimerHandleRecvData()
         {
             // Only one queued message is handled per tick, so at most ten messages per second.
-            if (_AnswerBuffers.Count > 0)
+            // The list is locked against the event thread that adds to it.
+            PrinterMessageEventArgs pmea = null;
+            lock (_AnswerBuffers)
             {
-                PrinterMessageEventArgs pmea = _AnswerBuffers[0];
-                _AnswerBuffers.RemoveAt(0);
+                if (_AnswerBuffers.Count > 0)
+                {
+                    pmea = _AnswerBuffers[0];
+                    _AnswerBuffers.RemoveAt(0);
+                }
+            }
+            if (pmea != null)
+            {
                 HandlePrinterMessage(this, pmea);
             }
         }
@@ -218,7 +233,10 @@ namespace VELSATO.Printer
             Byte[] ReRoutBuffer = new Byte[e.DataCount];
             if (e.Data != null) Buffer.BlockCopy(e.Data, 0, ReRoutBuffer, 0, e.DataCount);
             PrinterMessageEventArgs pmea = new PrinterMessageEventArgs(e.MessageType, e.Message, ReRoutBuffer, e.DataCount, e.ErrorNumber);
-            _AnswerBuffers.Add(pmea);
+            lock (_AnswerBuffers)
+            {
+                _AnswerBuffers.Add(pmea);
+            }
         }
 
         //---eingegangenen Meldungen einer Dispatcherfunktion bearbeiten
@@ -275,6 +293,9 @@ namespace VELSATO.Printer
             else
                 _Printer.FlushReceiveBuffer();
 
+            // A job after a stopped one starts the ticks again.
+            _bfSignalTimerToStopp = 0;
+            StartWorkTimer();
             StartCommand();
         }
         /// <summary>

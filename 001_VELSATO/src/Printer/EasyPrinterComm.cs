@@ -627,8 +627,8 @@ namespace VELSATO.Printer
                 else if (State.Contains("*"))
                 {
                     // Polls up to 50 times, 250 ms apart, for about 12.5 s in total. It stops
-                    // early only on a finished reply. Error codes set inside the loop (-4, -5) are
-                    // kept only if a later iteration does not overwrite them.
+                    // early on a finished or a failed ('-', -5) reply. A poll error (-4) is kept
+                    // only if a later iteration does not overwrite it.
                     for (int i = 0; i < 50; i++)
                     {
                         returnvalue = GetPrintHeadMeassurement(ref State);
@@ -644,6 +644,7 @@ namespace VELSATO.Printer
                             {
                                 State = "---------";
                                 returnvalue = -5;
+                                break;
                             }
                             else
                             {
@@ -1362,7 +1363,7 @@ namespace VELSATO.Printer
                 // The clip keeps the copy to the image's own rectangle; Mono's GDI+ would copy
                 // beyond it and blacken the rest of the canvas.
                 g.SetClip(new Rectangle((int)actBitmap.PosX * 8, CARD_HEIGHT - (int)actBitmap.Height - (int)actBitmap.PosY, ditherBmp.Width, ditherBmp.Height));
-                g.DrawImage(ditherBmp, actBitmap.PosX * 8, CARD_HEIGHT - actBitmap.Height - actBitmap.PosY);
+                g.DrawImage(ditherBmp, actBitmap.PosX * 8, CARD_HEIGHT - (int)actBitmap.Height - (int)actBitmap.PosY);
                 g.ResetClip();
                 ditherBmp.Dispose();
             }
@@ -1376,6 +1377,10 @@ namespace VELSATO.Printer
             // past the right edge.
             if (maxWidth > _PrintDC.Width - 1)
                 maxWidth = (uint)_PrintDC.Width;
+
+            // A bitmap that reaches past the top edge of the card is printed up to that edge.
+            if (iMaxY > CARD_HEIGHT)
+                iMaxY = CARD_HEIGHT;
 
             iHeight = iMaxY - iMinY;
 
