@@ -31,15 +31,18 @@ namespace VELSATO.Tests
             byte[] image = new byte[0x30];
             new Random(7).NextBytes(image);
             string file = Path.GetTempFileName();
+            // a file that fails to load after its upper address record comes first
+            File.WriteAllLines(file, new[] { Record(0, 4, new byte[] { 0, 4 }), ":xx" });
+            Open(Tcp);
+            Assert.Equal((short)EasyPrinter.PrinterError.ERROR_BOOTLADER, Printer.LoadFirmware(file, true));
+            lock (_Events) _Events.Clear();
             File.WriteAllLines(file, new[] {
-                Record(0, 4, new byte[] { 0, 0 }),
                 Record(0x0000, 0, image.Take(16).ToArray()),
                 Record(0x0010, 0, image.Skip(16).Take(16).ToArray()),
                 Record(0x0020, 0, image.Skip(32).ToArray()),
                 Record(0, 1, new byte[0]) });
             string flash = Path.Combine(Output, "flash.bin");
             File.Delete(flash);
-            Open(Tcp);
 
             Assert.Equal(EasyPrinter.ERR_OK, Printer.LoadFirmware(file, true));
             for (int i = 0; i < 300 && !File.Exists(flash); i++) Thread.Sleep(100);

@@ -78,6 +78,8 @@ namespace VELSATO.Printer
             // Lines are appended to the existing list, so loading a second file into the same
             // object keeps the first file's records.
             _Filename = vsFilename;
+            // the upper address of an earlier file does not carry over
+            IntelHexFileLine._HAddress = 0;
 
             StreamReader sr;
             FileStream fs;

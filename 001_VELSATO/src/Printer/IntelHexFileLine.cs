@@ -87,8 +87,8 @@ namespace VELSATO.Printer
             }
             // Byte count, address and type are fixed-width hex fields at offsets 1, 3 and 7.
             _NumBytes = Convert.ToByte(vsLine.Substring(1, 2), 16);
-            // _HAddress is static, so the upper address from a previous type-04 record, even from
-            // an earlier file, is added here; it must be reset between files.
+            // _HAddress is static, so the upper address from a previous type-04 record of the file
+            // is added here; IntelHexFile.LoadFile resets it for each file.
             _Address = Convert.ToUInt32(vsLine.Substring(3, 4), 16) + (_HAddress << 16);
 
             int btype = Convert.ToByte(vsLine.Substring(7, 2), 16);
@@ -112,14 +112,13 @@ namespace VELSATO.Printer
                     break;
                 case IntelHexFile.eRecordType.EndOfFileRecord: break;
                 case IntelHexFile.eRecordType.ExtendedSegmentAddressRecord:
-                    // A segment base is the 16-bit value times 16, cast to UInt16, so for example
-                    // 0x1000 becomes 0x10000 and wraps to 0.
-                    _Address = (UInt16)(Convert.ToUInt16(vsLine.Substring(DataOffset, 4), 16) * 16);
+                    // A segment base is the 16-bit value times 16, so for example 0x1000 becomes
+                    // 0x10000.
+                    _Address = (uint)(Convert.ToUInt16(vsLine.Substring(DataOffset, 4), 16) * 16);
                     break;
                 case IntelHexFile.eRecordType.StartSegmentAddressRecord: break;
                 case IntelHexFile.eRecordType.ExtendedLinearAddressRecord:
-                    // Sets the upper 16 address bits for all following lines parsed in this
-                    // process.
+                    // Sets the upper 16 address bits for all following lines of this file.
                     _HAddress = Convert.ToUInt32(vsLine.Substring(DataOffset, 4), 16);
                     _Is32BitAdress = true;
                     break;
@@ -131,7 +130,7 @@ namespace VELSATO.Printer
         #region private Felder
         private int _NumBytes;
         private IntelHexFile.eRecordType _RecordType;
-        private static uint _HAddress = 0;
+        internal static uint _HAddress = 0;
         private uint _Address;
         private byte[] _Data;
         private byte _Checksum;
