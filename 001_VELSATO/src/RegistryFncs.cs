@@ -61,6 +61,8 @@ namespace VELSATO
                     rSubKey = rSubKey.OpenSubKey(regK.ToString().Replace(sHropN + "\\", "") + "\\" + subKey);
                 }
                 catch { continue;  }
+                // a child that is gone by now is skipped too
+                if (rSubKey == null) continue;
 
                 System.Diagnostics.Trace.WriteLine("subKey: " + rSubKey.ToString());
 
@@ -71,7 +73,8 @@ namespace VELSATO
                     // Name and value must both match exactly and case-sensitively.
                     if (rSubKey.GetValueNames()[i] == Name)
                     {
-                        string ValueFound = (string)rSubKey.GetValue(Name);
+                        // a value of another kind than a string matches no searched string
+                        string ValueFound = rSubKey.GetValue(Name) as string;
 
                         if (ValueFound == Value)
                         {
@@ -116,6 +119,7 @@ namespace VELSATO
                     rSubKey = rSubKey.OpenSubKey(regK.ToString().Replace(sHropN + "\\", "") + "\\" + subKey);
                 }
                 catch { continue; }
+                if (rSubKey == null) continue;
 
                 System.Diagnostics.Trace.WriteLine("subKey: " + rSubKey.ToString());
 

@@ -150,8 +150,12 @@ namespace VELSATO.Components
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            // Contained components are disposed only on an explicit Dispose, not from the
-            // finalizer.
+            // An open printer port is closed, and contained components are disposed, only on an
+            // explicit Dispose, not from the finalizer.
+            if (disposing)
+            {
+                ClosePrinter();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

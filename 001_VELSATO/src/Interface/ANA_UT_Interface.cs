@@ -218,10 +218,12 @@ namespace VELSATO.Interface
             }
 
             // Raised on the calling thread, which for the network link is a socket or timer
-            // callback thread.
-            if (DataReceived != null)
+            // callback thread. The field is read once, so a handler removed meanwhile on another
+            // thread is not invoked as null.
+            DataReceivedEventHandler handler = DataReceived;
+            if (handler != null)
             {
-                DataReceived(this, new DataReceivedEventArgs(BytesToReceive, BytesReceived, bData, TimeoutOccured));
+                handler(this, new DataReceivedEventArgs(BytesToReceive, BytesReceived, bData, TimeoutOccured));
             }
         }
 

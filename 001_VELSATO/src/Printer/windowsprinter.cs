@@ -161,7 +161,10 @@ namespace VELSATO.Printer
                     strFoundKey = hkFound.ToString();
                     // The port is the text after the last '&' in the found key's path.
                     usbPort = strFoundKey.Substring(strFoundKey.LastIndexOf("&") + 1);
+                    hkFound.Close();
                 }
+                hKeyOpenedSubKey.Close();
+                hKeyRemote.Close();
             }
             catch (Exception ex)
             {

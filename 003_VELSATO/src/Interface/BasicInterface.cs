@@ -163,9 +163,11 @@ namespace VELSATO.Interface
             {
                 DoLogging("BasicCommunication::DoDataReceived: Timeout Occured!");
             }
-            if (DataReceived != null)
+            // read once, so a handler removed meanwhile on another thread is not invoked as null
+            DataReceivedEventHandler handler = DataReceived;
+            if (handler != null)
             {
-                DataReceived.Invoke(this, new DataReceivedEventArgs(BytesToReceive, BytesReceived, bData, TimeoutOccured));
+                handler.Invoke(this, new DataReceivedEventArgs(BytesToReceive, BytesReceived, bData, TimeoutOccured));
             }
         }
 

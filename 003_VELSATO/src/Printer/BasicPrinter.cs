@@ -397,19 +397,24 @@ namespace VELSATO.Printer
             //--------------------------------------------------------------
             bInData.CopyTo(bCmdData, 0);
 
-            // Same send-and-wait rules as the string overload. This overload ignores the result of
-            // SendWithReceive and Send, so only the wait outcome decides the return value.
+            // Same send-and-wait rules as the string overload: a failed send is returned unchanged
+            // and not waited for; otherwise the wait outcome decides the return value.
             if ((iRecvLen > 0) || (iRecvLen == -1))
             {
+                int iRetVal;
                 if (iTimeout > 0)
                 {
-                    _comPort.SendWithReceive(bCmdData, iInDataLen, iRecvLen, iTimeout);
+                    iRetVal = _comPort.SendWithReceive(bCmdData, iInDataLen, iRecvLen, iTimeout);
                     _SemTimeout = iTimeout;
                 }
                 else
                 {
-                    _comPort.SendWithReceive(bCmdData, iInDataLen, iRecvLen);
+                    iRetVal = _comPort.SendWithReceive(bCmdData, iInDataLen, iRecvLen);
                     _SemTimeout = _comPort.Timeout * 2;
+                }
+                if (iRetVal != 0)
+                {
+                    return iRetVal;
                 }
                 //------------------------------------------------------
                 // warten auf Antwort 
@@ -427,8 +432,7 @@ namespace VELSATO.Printer
             }
             else
             {
-                _comPort.Send(bCmdData, iInDataLen);
-                return 0;
+                return _comPort.Send(bCmdData, iInDataLen);
             }
         }
 

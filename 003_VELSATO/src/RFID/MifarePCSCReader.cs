@@ -258,15 +258,16 @@ namespace VELSATO.RFID
             {
                 // Listen for card insertion events for auto-matic session establishment.
                 CardTerminalManager.Singleton.CardInsertedEvent += new CardTerminalEventHandler(Singleton_CardInsertedEvent);
-                // Handlers are attached on every call where the reader is not started. A failed
-                // start followed by a retry adds duplicate subscriptions, and Close never removes
-                // them.
+                // Handlers are attached on every call where the reader is not started; a failed
+                // start and Close remove them again.
                 CardTerminalManager.Singleton.CardRemovedEvent += new CardTerminalEventHandler(Singleton_CardRemovedEvent);
 
                 // The "port name" is used as a substring filter on reader names, not as a serial
                 // port.
                 if (!StartupCardTerminalManager(strPortName))
                 {
+                    CardTerminalManager.Singleton.CardInsertedEvent -= new CardTerminalEventHandler(Singleton_CardInsertedEvent);
+                    CardTerminalManager.Singleton.CardRemovedEvent -= new CardTerminalEventHandler(Singleton_CardRemovedEvent);
                     iret = -1;
                 }
                 else
@@ -286,6 +287,8 @@ namespace VELSATO.RFID
             {
                 CardTerminalManager.Singleton.Shutdown();
             }
+            CardTerminalManager.Singleton.CardInsertedEvent -= new CardTerminalEventHandler(Singleton_CardInsertedEvent);
+            CardTerminalManager.Singleton.CardRemovedEvent -= new CardTerminalEventHandler(Singleton_CardRemovedEvent);
             _ReaderStarted = false;
             return 0;
         }
@@ -414,7 +417,8 @@ namespace VELSATO.RFID
         {
             int iret = 0;
 
-            if (_aCard == null)
+            CardHandle aCard = _aCard;
+            if (aCard == null)
             {
                 _ErrorState = MifareErrors.NO_CARD;
                 iret = (int)_ErrorState;
@@ -425,7 +429,7 @@ namespace VELSATO.RFID
                 // NrOfBytes is cast to a byte and used as Le, so values above 255 wrap around. The
                 // caller's buffer must hold at least NrOfBytes bytes.
                 CardCommandAPDU aReadData = new CardCommandAPDU(0xFF, 0xB0, 0x00, (byte)iBlockNr, (byte)NrOfBytes);
-                CardResponseAPDU aReadDataResponse = _aCard.SendCommand(aReadData);
+                CardResponseAPDU aReadDataResponse = aCard.SendCommand(aReadData);
                 if(!aReadDataResponse.IsSuccessful || aReadDataResponse.Lr == 0)
                 {
                     // Any read failure is reported as AUTH_ERROR, including one caused by
@@ -453,7 +457,9 @@ namespace VELSATO.RFID
         public override int Write(int iBlockNr, int NrOfBytes, byte[] bData)
         {
             int iret = 0;
-            if (_aCard == null)
+            // a copy, so a card removed meanwhile fails the command instead of a null access
+            CardHandle aCard = _aCard;
+            if (aCard == null)
             {
                 _ErrorState = MifareErrors.NO_CARD;
                 iret = (int)_ErrorState;
@@ -465,7 +471,7 @@ namespace VELSATO.RFID
                 // NrOfBytes is passed as the byte count alongside the data.
                 CardCommandAPDU aWriteData = new CardCommandAPDU(0xFF, 0xD6, 0x00, (byte)iBlockNr, bData, (byte)NrOfBytes);
                 
-                CardResponseAPDU aWriteDataResponse = _aCard.SendCommand(aWriteData);
+                CardResponseAPDU aWriteDataResponse = aCard.SendCommand(aWriteData);
                 if(!aWriteDataResponse.IsSuccessful)
                 {
                     _ErrorState = MifareErrors.AUTH_ERROR;
