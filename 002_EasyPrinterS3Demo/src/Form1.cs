@@ -711,14 +711,14 @@ namespace EasyPrinterS3Demo
                 if (ret == EasyPrinter.ERR_OK)
                     ret = _EasyPrinter.AddText(txtValidationLine3.Value, (uint)(numValidationXPosFrom.Value + (3 * length / 4) + 5), ypos,
                         true, chkValidationRotate180.Checked, EasyPrinter.PrinterFont.FNT_HELMV18U, false);
-                if (ret == EasyPrinter.ERR_OK)
+                // The bitmap is height/3 - 50 high, so a print area lower than 153 rows has no
+                // room for it and gets the texts alone.
+                if (ret == EasyPrinter.ERR_OK && height / 3 - 50 > 0)
                 {
                     Bitmap bmp = new Bitmap(picValidationPrint.Image);
                     bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
                     EasyPrinter.Ditheringalgorithms dithering = EasyPrinter.Ditheringalgorithms.DA_FLOYD_STEINBERG;
-                    // The height here is height/3 - 50, so height must be at least 150 to stay
-                    // non-negative before the uint cast. With the defaults the bitmap is 560 wide
-                    // and 26 high, placed at y 999.
+                    // With the defaults the bitmap is 560 wide and 26 high, placed at y 999.
                     ret = _EasyPrinter.AddBitmap((uint)(numValidationXPosFrom.Value + 2), (uint)(numValidationYPosTo.Value - (height / 3) - 25),
                         bmp, (uint)(8 * (length - 5)), (uint)(height / 3 - 50), dithering);
                 }
@@ -1129,7 +1129,7 @@ namespace EasyPrinterS3Demo
         /// Worker loop for barcode validation, one card per pass: feed or enable, wait for the
         /// card, toggle the peripheral position, read the data, print the matching bitmap or eject,
         /// then wait until the card is out. It runs off the UI thread, so print setup is called
-        /// with bfPartnerThread true. Only _bfAbort ends the loop.
+        /// with bfPartnerThread true. _bfAbort or a failed printer call ends the loop.
         /// </summary>
         private void BarcodeValidationTask()
         {
@@ -1140,7 +1140,7 @@ namespace EasyPrinterS3Demo
             byte printerState = 0;
             try
             {
-                while (!_bfAbort)
+                while (!_bfAbort && ret == EasyPrinter.ERR_OK)
                 {
                     if (ret == EasyPrinter.ERR_OK)
                     {

@@ -32,8 +32,11 @@ namespace EasyPrinterS3Demo
         private void InterfaceSelection_Load(object sender, EventArgs e)
         {
             //Liste mit aktuell vorhandenen Interfaces füllen
+            // A port assigned before the list was filled is selected once it is there.
+            string strAct = _PrinterPort;
             cmbPrinterPort.Items.Clear();
             InsertInterfaces();
+            SelectItemByName(strAct);
 
         }   //private void InterfaceSelection_Load(object sender, EventArgs e)
 
@@ -64,8 +67,9 @@ namespace EasyPrinterS3Demo
         {
             int Index;
 
-            // Exact string match; an unknown port falls back to the first entry, or to an empty
-            // string when no port exists.
+            // Exact string match; an unknown port falls back to the first entry. While the list
+            // is empty, before Load has filled it or when no port exists, the port is kept as
+            // given.
             Index = cmbPrinterPort.Items.IndexOf(value);
             if (Index >= 0)
             {
@@ -77,7 +81,7 @@ namespace EasyPrinterS3Demo
                 if (cmbPrinterPort.Items.Count == 0)
                 {
                     cmbPrinterPort.SelectedIndex = -1;
-                    _PrinterPort = "";
+                    _PrinterPort = value;
                 }
                 else
                 {

@@ -107,6 +107,24 @@ namespace VELSATO.Tests
         }
 
         [Fact]
+        public void TheDemosValidationPrintInALowLandscapeAreaPrintsTheTexts()
+        {
+            Form1 form = DemoWindow();
+            Open(Tcp);
+            TakeCard();
+            Demo.Field<RadioButton>(form, "rbValidationLandscape").Checked = true;
+            // a print area 100 rows high has no room for the bitmap
+            Demo.Field<NumericUpDown>(form, "numValidationYPosFrom").Value = 1000;
+            Demo.Click(form, "btnValidationPrint_Click");
+            Demo.WaitForState(form, ApplicationState.PRINTER_OPEND, 10);
+
+            string[] job = LastJob();
+            Assert.Contains("area 1000 1100", job);
+            Assert.Equal(3, job.Count(l => l.StartsWith("text ")));
+            Assert.DoesNotContain(job, l => l.StartsWith("raster"));
+        }
+
+        [Fact]
         public void TheDemosBarcodeValidationPrintsTheCardFromTheChosenFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "bcval" + Guid.NewGuid().ToString("N"));

@@ -64,6 +64,27 @@ namespace VELSATO.Tests
         }
 
         [Fact]
+        public void APortSetBeforeTheWindowLoadsIsSelected()
+        {
+            string printers = Environment.GetEnvironmentVariable("VELSATO_USB_PRINTERS");
+            Environment.SetEnvironmentVariable("VELSATO_USB_PRINTERS", printers + ";S3SIM0002=127.0.0.1:50020");
+            try
+            {
+                Form1 form = Demo.Window();
+                InterfaceSelection selection = Demo.Field<InterfaceSelection>(form, "interfaceSelection");
+                selection.PrinterPort = "USB:S3SIM0002";
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal("USB:S3SIM0002", selection.PrinterPort);
+                form.Close();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("VELSATO_USB_PRINTERS", printers);
+            }
+        }
+
+        [Fact]
         public void TheMaterialTypeIsSavedAndReadBackIntoTheCombo()
         {
             Form1 form = DemoWindow();
