@@ -169,15 +169,21 @@ namespace EasyPrinterS3Demo
             }
 
             if (chkHexFormat.Checked){
-                for (int i=0;i<16;i++){
-                    // Hex mode: each pair of characters becomes one byte and the rest is
-                    // zero-filled. "0A1B" gives 0x0A, 0x1B and fourteen zeros. An odd last
-                    // character is ignored, since length 3 / 2 is 1.
-                    if (i > (txtWriteData.Text.Length / 2) - 1){
-                        WriteData[i]=0;
-                    } else {
-                        WriteData[i]=Convert.ToByte(txtWriteData.Text.Substring(i * 2,2),16);
+                // Text that is no hex is reported and nothing is written.
+                try {
+                    for (int i=0;i<16;i++){
+                        // Hex mode: each pair of characters becomes one byte and the rest is
+                        // zero-filled. "0A1B" gives 0x0A, 0x1B and fourteen zeros. An odd last
+                        // character is ignored, since length 3 / 2 is 1.
+                        if (i > (txtWriteData.Text.Length / 2) - 1){
+                            WriteData[i]=0;
+                        } else {
+                            WriteData[i]=Convert.ToByte(txtWriteData.Text.Substring(i * 2,2),16);
+                        }
                     }
+                } catch (FormatException ex) {
+                    lblOpState.Text = "Error: " + ex.Message;
+                    return;
                 }
             }else{
                 for (int i=0;i<16;i++){

@@ -157,6 +157,7 @@ namespace EasyPrinterS3Demo
       this.chkUserApplication.TabIndex = 8;
       this.chkUserApplication.Text = "User-Application enabled";
       this.chkUserApplication.UseVisualStyleBackColor = true;
+      this.chkUserApplication.Click += new System.EventHandler(this.chkChanged);
       // 
       // PrinterSetting
       // 

@@ -43,7 +43,8 @@ namespace EasyPrinterS3Demo
         {
             get
             {
-                return (byte)1;
+                // 0x01 + 0x02, the bits of ExtDefinitionBits mapped to checkboxes.
+                return (byte)(0x01 + 0x02);
             }
         }
 

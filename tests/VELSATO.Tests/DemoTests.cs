@@ -85,6 +85,19 @@ namespace VELSATO.Tests
         }
 
         [Fact]
+        public void TheUserApplicationBoxSetsItsExtendedBitWithinTheMask()
+        {
+            Form1 form = Demo.Window();
+            PrinterSetting setting = Demo.Field<PrinterSetting>(form, "printerSetting");
+            CheckBox box = Demo.Field<CheckBox>(setting, "chkUserApplication");
+            // a click, as the user's
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
+            Assert.True(box.Checked);
+            Assert.Equal(0x02, setting.ExtDefinitionBits);
+            Assert.Equal(0, setting.ExtDefinitionBits & ~setting.ExtDefinitionBitsMask);
+        }
+
+        [Fact]
         public void TheMaterialTypeIsSavedAndReadBackIntoTheCombo()
         {
             Form1 form = DemoWindow();

@@ -82,6 +82,11 @@ namespace VELSATO.Tests
                 // block 4 with key A FFFFFFFFFFFF in slot 0x00, the tab's defaults
                 Demo.Click(view, "Read_Click");
                 Assert.Equal("Data read!", Demo.Field<Label>(view, "lblOpState").Text);
+                // hex data that is no hex is reported, and nothing is written
+                Demo.Field<CheckBox>(view, "chkHexFormat").Checked = true;
+                Demo.Field<TextBox>(view, "txtWriteData").Text = "0G";
+                Demo.Click(view, "Write_Click");
+                Assert.StartsWith("Error: ", Demo.Field<Label>(view, "lblOpState").Text);
             }
             finally
             {
