@@ -146,6 +146,15 @@ namespace VELSATO.Tests
             string version = "";
             Assert.Equal(EasyPrinter.ERR_OK, Printer.GetFirmware(ref version));
             Assert.Equal("EPS3V1.234", version);
+            // over the TCP link, as a library caller: the echo that no request waits for is dropped
+            Printer.ClosePrinter();
+            Open(Tcp);
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.TransparentMode(true));
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.SendData(new byte[] { 0x41, 0x42, 0x0D, 0x7E }, 4, 0));
+            Thread.Sleep(300);
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.TransparentMode(false));
+            Assert.Equal(EasyPrinter.ERR_OK, Printer.GetFirmware(ref version));
+            Assert.Equal("EPS3V1.234", version);
         }
 
         [Fact]

@@ -498,7 +498,7 @@ namespace VELSATO.Interface
 								}
 							}
 						}
-						else if (_mBytesReceivedUntilNow == _mBytesToReceive)
+						else if ((_mBytesToReceive != 0) && (_mBytesReceivedUntilNow == _mBytesToReceive))
 						{
 							_mBytesToReceive = 0;
 							_mBytesReceivedUntilNow = 0;
