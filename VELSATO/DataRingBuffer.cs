@@ -254,7 +254,7 @@ namespace VELSATO
                 _Busy = 0;
                 // An empty buffer gives 0xFF and -2; 0xFF is also a valid data byte, so only the
                 // return code tells the cases apart.
-                OutData = (byte)0xFF;
+                OutData = 0xFF;
                 return -2;
             }
             _Busy = 0;

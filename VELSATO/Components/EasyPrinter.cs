@@ -1574,7 +1574,7 @@ namespace VELSATO.Components
                 _Loader.ProgressChanged -= Loader_ProgressChanged;
                 if (LoaderEvent != null)
                 {
-                    LoaderEvent(this, new PrinterLoaderEventArgs((short)_LastProgress, (short)PrinterError.ERROR_BOOTLADER));
+                    LoaderEvent(this, new PrinterLoaderEventArgs(_LastProgress, (short)PrinterError.ERROR_BOOTLADER));
                 }
             }
         }

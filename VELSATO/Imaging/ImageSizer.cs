@@ -31,8 +31,8 @@ namespace VELSATO.Imaging
                 // that overflows most; dividing both sides by it keeps the aspect ratio and fits
                 // the box. Example: 800x400 into 200x200 gives wFak 4 and hFak 2, so the result is
                 // 200x100.
-                double wFak = (double)bmpOrg.Width / (double)iMaxWidth;
-                double hFak = (double)bmpOrg.Height / (double)iMaxHeight;
+                double wFak = (double)bmpOrg.Width / iMaxWidth;
+                double hFak = (double)bmpOrg.Height / iMaxHeight;
 
                 // On a tie the else branch runs with the same factor, so the result is identical
                 // either way.
@@ -41,13 +41,13 @@ namespace VELSATO.Imaging
                     // The casts truncate, so a side may come out one pixel short of the exact
                     // ratio; a side that truncates to zero makes the Bitmap constructor throw and
                     // the catch path runs.
-                    SizeNew.Width = (int)((double)bmpOrg.Width / wFak);
-                    SizeNew.Height = (int)((double)bmpOrg.Height / wFak);
+                    SizeNew.Width = (int)(bmpOrg.Width / wFak);
+                    SizeNew.Height = (int)(bmpOrg.Height / wFak);
                 }
                 else // The Correction is made according to he original Heigh
                 {
-                    SizeNew.Width = (int)((double)bmpOrg.Width / hFak);
-                    SizeNew.Height = (int)((double)bmpOrg.Height / hFak);
+                    SizeNew.Width = (int)(bmpOrg.Width / hFak);
+                    SizeNew.Height = (int)(bmpOrg.Height / hFak);
                 }
 
                 Image Imgbmp = bmpOrg;
@@ -89,18 +89,18 @@ namespace VELSATO.Imaging
             {
                 // The factors here are limit over source, the inverse of ZoomImageBySize, which is
                 // why the larger one is picked to grow.
-                double wFak = (double)iMaxWidth / (double)bmpOrg.Width;
-                double hFak = (double)iMaxHeight / (double)bmpOrg.Height;
+                double wFak = (double)iMaxWidth / bmpOrg.Width;
+                double hFak = (double)iMaxHeight / bmpOrg.Height;
 
                 if (wFak > hFak)//Was Higher then the Heigh
                 {
-                    SizeNew.Width = (int)((double)bmpOrg.Width * wFak);
-                    SizeNew.Height = (int)((double)bmpOrg.Height * wFak);
+                    SizeNew.Width = (int)(bmpOrg.Width * wFak);
+                    SizeNew.Height = (int)(bmpOrg.Height * wFak);
                 }
                 else // The Correction is made according to he original Heigh
                 {
-                    SizeNew.Width = (int)((double)bmpOrg.Width * hFak);
-                    SizeNew.Height = (int)((double)bmpOrg.Height * hFak);
+                    SizeNew.Width = (int)(bmpOrg.Width * hFak);
+                    SizeNew.Height = (int)(bmpOrg.Height * hFak);
                 }
 
                 Image Imgbmp = bmpOrg;
@@ -158,18 +158,18 @@ namespace VELSATO.Imaging
 
                 if (!bError) //Make the new size
                 {
-                    double wFak = (double)bmpOrg.Width / (double)iMaxWidth;
-                    double hFak = (double)bmpOrg.Height / (double)iMaxHeight;
+                    double wFak = (double)bmpOrg.Width / iMaxWidth;
+                    double hFak = (double)bmpOrg.Height / iMaxHeight;
 
                     if (wFak > hFak)//Was Higher then the Heigh
                     {
-                        SizeNew.Width = (int)((double)bmpOrg.Width / wFak);
-                        SizeNew.Height = (int)((double)bmpOrg.Height / wFak);
+                        SizeNew.Width = (int)(bmpOrg.Width / wFak);
+                        SizeNew.Height = (int)(bmpOrg.Height / wFak);
                     }
                     else // The Correction is made according to he original Heigh
                     {
-                        SizeNew.Width = (int)((double)bmpOrg.Width / hFak);
-                        SizeNew.Height = (int)((double)bmpOrg.Height / hFak);
+                        SizeNew.Width = (int)(bmpOrg.Width / hFak);
+                        SizeNew.Height = (int)(bmpOrg.Height / hFak);
                     }
                 }
 
@@ -234,18 +234,18 @@ namespace VELSATO.Imaging
 
                 if (!bError) //Make the new size
                 {
-                    double wFak = (double)bmpOrg.Width / (double)iMaxWidth;
-                    double hFak = (double)bmpOrg.Height / (double)iMaxHeight;
+                    double wFak = (double)bmpOrg.Width / iMaxWidth;
+                    double hFak = (double)bmpOrg.Height / iMaxHeight;
 
                     if (wFak > hFak)//Was Higher then the Heigh
                     {
-                        SizeNew.Width = (int)((double)bmpOrg.Width / wFak);
-                        SizeNew.Height = (int)((double)bmpOrg.Height / wFak);
+                        SizeNew.Width = (int)(bmpOrg.Width / wFak);
+                        SizeNew.Height = (int)(bmpOrg.Height / wFak);
                     }
                     else // The Correction is made according to he original Heigh
                     {
-                        SizeNew.Width = (int)((double)bmpOrg.Width / hFak);
-                        SizeNew.Height = (int)((double)bmpOrg.Height / hFak);
+                        SizeNew.Width = (int)(bmpOrg.Width / hFak);
+                        SizeNew.Height = (int)(bmpOrg.Height / hFak);
                     }
 
 
@@ -480,7 +480,7 @@ namespace VELSATO.Imaging
 
             try
             {
-                SizeNew = new Size((int)((double)bmpOrg.Width * iWidthFactor), (int)((double)bmpOrg.Height * iHeightFactor));
+                SizeNew = new Size((int)(bmpOrg.Width * iWidthFactor), (int)(bmpOrg.Height * iHeightFactor));
                 Imgbmp = bmpOrg;
                 bitmap = new Bitmap(Imgbmp, SizeNew);
                 return bitmap;
@@ -508,7 +508,7 @@ namespace VELSATO.Imaging
 
             try
             {
-                SizeNew = new Size((int)((double)bmpOrg.Width * iWidthFactor), (int)((double)bmpOrg.Height * iHeightFactor));
+                SizeNew = new Size((int)(bmpOrg.Width * iWidthFactor), (int)(bmpOrg.Height * iHeightFactor));
                 Imgbmp = bmpOrg;
                 bitmap = new Bitmap(Imgbmp, SizeNew);
                 bitmap.Save(strFilename, ifSaveType);

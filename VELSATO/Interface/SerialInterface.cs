@@ -39,7 +39,7 @@ namespace VELSATO.Interface
 		{
 			get
 			{
-				return (int)_baudRate;
+				return _baudRate;
 			}
 			set
 			{
@@ -84,7 +84,7 @@ namespace VELSATO.Interface
 		{
 			get
 			{
-				return (int)_dataBits;
+				return _dataBits;
 			}
 			set
 			{

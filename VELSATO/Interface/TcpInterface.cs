@@ -96,9 +96,9 @@ namespace VELSATO.Interface
 			uint v = 0;
 			byte[] inOptValues = new byte[Marshal.SizeOf(v) * 3]; // uint32_t  + 2 * uint32_t;
 
-			BitConverter.GetBytes((uint)keepaliveTime).CopyTo(inOptValues, 0);
-			BitConverter.GetBytes((uint)keepaliveTime).CopyTo(inOptValues, Marshal.SizeOf(v));
-			BitConverter.GetBytes((uint)keepaliveInterval).CopyTo(inOptValues, Marshal.SizeOf(v) * 2);
+			BitConverter.GetBytes(keepaliveTime).CopyTo(inOptValues, 0);
+			BitConverter.GetBytes(keepaliveTime).CopyTo(inOptValues, Marshal.SizeOf(v));
+			BitConverter.GetBytes(keepaliveInterval).CopyTo(inOptValues, Marshal.SizeOf(v) * 2);
 
 			socket.IOControl(IOControlCode.KeepAliveValues, inOptValues, null);
 		}

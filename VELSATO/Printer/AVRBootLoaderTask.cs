@@ -356,7 +356,7 @@ namespace VELSATO.Printer
             while ((ret == 0) && (_LoaderRunning == true) && (bEndOfFile == false))
             {
                 // PRogress
-                _CurrentProgress = (int)(((float)_ActualHexFileLine / (float)_HexFile.HexFileLines.Count) * 100);
+                _CurrentProgress = (int)(((float)_ActualHexFileLine / _HexFile.HexFileLines.Count) * 100);
 
                 // Progress-Anzeige
                 if (_CurrentProgress != _LastProgress)
@@ -516,7 +516,7 @@ namespace VELSATO.Printer
                 for (int i = 0; i < iLen; i++)
                 {
                     Bytes[Pos++] = data[i];
-                    bXORChksum = (byte)(bXORChksum ^ (byte)data[i]);
+                    bXORChksum = (byte)(bXORChksum ^ data[i]);
                 }
                 if (_LoaderVersion == 0x01)
                 {

@@ -1454,7 +1454,7 @@ namespace VELSATO.Printer
             // The seeds are inverted so that the first area replaces them: StartX 96 and StartY
             // 1400 are the upper limits.
             uint StartX = 96, EndX = 0;
-            uint StartY = 1400, EndY = 0;
+            uint StartY = PRINTEND, EndY = 0;
 
             PrintArea printArea;
             for (int i = 0; i < _ListPrintArea.Count; i++)
@@ -1474,16 +1474,16 @@ namespace VELSATO.Printer
                     EndY = printArea.EndY;
             }
 
-            // The uint values can never be below 0, so only the upper clamp to PRINTEND has any
+            // The uint values can never be below PRINTSTART, so only the upper clamp to PRINTEND has any
             // effect.
-            StartY = (uint)(StartY > 1400 ? PRINTEND : StartY < 0 ? 0 : StartY);
-            EndY = (uint)(EndY > 1400 ? PRINTEND : EndY < 0 ? 0 : EndY);
+            StartY = StartY > PRINTEND ? PRINTEND : StartY < PRINTSTART ? PRINTSTART : StartY;
+            EndY = EndY > PRINTEND ? PRINTEND : EndY < PRINTSTART ? PRINTSTART : EndY;
 
             // Without registered areas, the whole card is used: Y 0..1400 and X 0..96.
             if (_ListPrintArea.Count == 0)
             {
-                StartY = 0;
-                EndY = 1400;
+                StartY = PRINTSTART;
+                EndY = PRINTEND;
                 StartX = 0;
                 EndX = 96;
             }
