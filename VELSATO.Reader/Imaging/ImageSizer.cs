@@ -23,18 +23,18 @@ namespace VELSATO.Imaging {
       try {
         // The names are swapped: this is the width ratio and the next one the height ratio;
         // dividing by the larger ratio fits the image inside both limits.
-        double dHeightFactor = (double)bmpOrg.Width / (double)iMaxWidth;
-        double dWidthFactor = (double)bmpOrg.Height / (double)iMaxHeight;
+        double dHeightFactor = (double)bmpOrg.Width / iMaxWidth;
+        double dWidthFactor = (double)bmpOrg.Height / iMaxHeight;
 
         // Example: 800x600 into 400x400 gives ratios 2.0 and 1.5, so both sides are divided by
         // 2.0, giving 400x300.
         if (dHeightFactor > dWidthFactor) {
-          _NewHeightAndWidth.Width = (int)((double)bmpOrg.Width / dHeightFactor);
-          _NewHeightAndWidth.Height = (int)((double)bmpOrg.Height / dHeightFactor);
+          _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
+          _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
         }
         else {
-          _NewHeightAndWidth.Width = (int)((double)bmpOrg.Width / dWidthFactor);
-          _NewHeightAndWidth.Height = (int)((double)bmpOrg.Height / dWidthFactor);
+          _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dWidthFactor);
+          _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dWidthFactor);
         }
 
 
@@ -79,16 +79,16 @@ namespace VELSATO.Imaging {
 
         
         if (bError == false) { 
-          double dHeightFactor = (double)bmpOrg.Width / (double)iMaxWidth;
-          double dWidthFactor = (double)bmpOrg.Height / (double)iMaxHeight;
+          double dHeightFactor = (double)bmpOrg.Width / iMaxWidth;
+          double dWidthFactor = (double)bmpOrg.Height / iMaxHeight;
 
           if (dHeightFactor > dWidthFactor) {
-            _NewHeightAndWidth.Width = (int)((double)bmpOrg.Width / dHeightFactor);
-            _NewHeightAndWidth.Height = (int)((double)bmpOrg.Height / dHeightFactor);
+            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
+            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
           }
           else {
-            _NewHeightAndWidth.Width = (int)((double)bmpOrg.Width / dWidthFactor);
-            _NewHeightAndWidth.Height = (int)((double)bmpOrg.Height / dWidthFactor);
+            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dWidthFactor);
+            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dWidthFactor);
           }
         }
 
@@ -142,16 +142,16 @@ namespace VELSATO.Imaging {
 
         
         if (bError == false) { 
-          double dHeightFactor = (double)bmpOrg.Width / (double)iMaxWidth;
-          double dWidthFactor = (double)bmpOrg.Height / (double)iMaxHeight;
+          double dHeightFactor = (double)bmpOrg.Width / iMaxWidth;
+          double dWidthFactor = (double)bmpOrg.Height / iMaxHeight;
 
           if (dHeightFactor > dWidthFactor) {
-            _NewHeightAndWidth.Width = (int)((double)bmpOrg.Width / dHeightFactor);
-            _NewHeightAndWidth.Height = (int)((double)bmpOrg.Height / dHeightFactor);
+            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
+            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
           }
           else {
-            _NewHeightAndWidth.Width = (int)((double)bmpOrg.Width / dWidthFactor);
-            _NewHeightAndWidth.Height = (int)((double)bmpOrg.Height / dWidthFactor);
+            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dWidthFactor);
+            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dWidthFactor);
           }
         }
 
@@ -399,7 +399,7 @@ namespace VELSATO.Imaging {
 
         
         if(bError == false) {
-          _NewHeightAndWidth = new Size((int)((double)bmpOrg.Width * (double)iWidthFactor), (int)((double)bmpOrg.Height * (double)iHeightFactor));
+          _NewHeightAndWidth = new Size((int)((double)bmpOrg.Width * iWidthFactor), (int)((double)bmpOrg.Height * iHeightFactor));
 
           imgToResize = bmpOrg;
 
@@ -448,7 +448,7 @@ namespace VELSATO.Imaging {
 
         
         if(bError == false) {
-          _NewHeightAndWidth = new Size((int)((double)bmpOrg.Width * (double)iWidthFactor), (int)((double)bmpOrg.Height * (double)iHeightFactor));
+          _NewHeightAndWidth = new Size((int)((double)bmpOrg.Width * iWidthFactor), (int)((double)bmpOrg.Height * iHeightFactor));
 
           imgToResize = bmpOrg;
 

@@ -2439,7 +2439,7 @@ namespace VELSATO.Printer
         public virtual byte GetInternalOptionValue(string Option)
         {
             // 255 is the base result for every option name.
-            return (byte)255;
+            return 255;
         }
     }
 }
