@@ -127,7 +127,7 @@ namespace EasyPrinterS3Demo
                 errorPrg = _MifareReader.AuthenticateToRead((byte) cmbBlock.SelectedIndex,cmbKeyType.Text[0],(byte) cmbKeyNumber.SelectedIndex);
                 if (errorPrg == (int)MifareErrors.ERR_OK){
                     // Only the first 16 bytes of the buffer are shown.
-                    errorPrg = _MifareReader.Read((byte) block,16,ReadData);
+                    errorPrg = _MifareReader.Read(block,16,ReadData);
                     if (errorPrg == (int)MifareErrors.ERR_OK){
                         if (chkHexFormatRead.Checked){
                             txtReadData.Text = ConvertDataToHexString(ReadData,16);
@@ -201,7 +201,7 @@ namespace EasyPrinterS3Demo
             if (errorPrg == (int)MifareErrors.ERR_OK) { 
                 errorPrg = _MifareReader.AuthenticateToWrite((byte) cmbBlock.SelectedIndex, cmbKeyType.Text[0] , (byte) cmbKeyNumber.SelectedIndex);
                 if (errorPrg == (int)MifareErrors.ERR_OK){
-                    errorPrg = _MifareReader.Write((byte) block,16,WriteData);
+                    errorPrg = _MifareReader.Write(block,16,WriteData);
                 }
             }
             if (errorPrg != (int)MifareErrors.ERR_OK){

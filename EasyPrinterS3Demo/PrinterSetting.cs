@@ -35,7 +35,7 @@ namespace EasyPrinterS3Demo
             {
                 // 0x01 + 0x02 + 0x20 + 0x40 = 0x63, the bits of DefinitionBits mapped to
                 // checkboxes.
-                return (byte)(0x01 + (byte)0x02 + 0x20 + 0x40);
+                return 0x01 + 0x02 + 0x20 + 0x40;
             }
         }
 
@@ -44,7 +44,7 @@ namespace EasyPrinterS3Demo
             get
             {
                 // 0x01 + 0x02, the bits of ExtDefinitionBits mapped to checkboxes.
-                return (byte)(0x01 + 0x02);
+                return 0x01 + 0x02;
             }
         }
 
