@@ -45,7 +45,7 @@ namespace VELSATO
 
             RegistryKey rSubKey;
             RegistryHive rHive = GetRegistryHive(regK);
-            string sHropN = RegistryFncs.GetRegistryHiveReplacement(rHive);
+            string rHiveNodeName = RegistryFncs.GetRegistryHiveReplacement(rHive);
             string subKeyName;
             foreach (string subKey in regK.GetSubKeyNames())
             {
@@ -58,7 +58,7 @@ namespace VELSATO
                     rSubKey = RegistryKey.OpenRemoteBaseKey(rHive, subKeyName);
                     // The hive prefix is stripped from the parent's name and the child appended.
                     // "HKEY_LOCAL_MACHINE\SOFTWARE\A" with child "B" opens "SOFTWARE\A\B".
-                    rSubKey = rSubKey.OpenSubKey(regK.ToString().Replace(sHropN + "\\", "") + "\\" + subKey);
+                    rSubKey = rSubKey.OpenSubKey(regK.ToString().Replace(rHiveNodeName + "\\", "") + "\\" + subKey);
                 }
                 catch { continue;  }
                 // a child that is gone by now is skipped too
@@ -107,7 +107,7 @@ namespace VELSATO
 
             RegistryKey rSubKey;
             RegistryHive rHive = GetRegistryHive(regK);
-            string sHropN = RegistryFncs.GetRegistryHiveReplacement(rHive);
+            string rHiveNodeName = RegistryFncs.GetRegistryHiveReplacement(rHive);
             string subKeyName;
             foreach (string subKey in regK.GetSubKeyNames())
             {
@@ -116,7 +116,7 @@ namespace VELSATO
                     // read subkeys
                     subKeyName = Environment.MachineName;
                     rSubKey = RegistryKey.OpenRemoteBaseKey(rHive, subKeyName);
-                    rSubKey = rSubKey.OpenSubKey(regK.ToString().Replace(sHropN + "\\", "") + "\\" + subKey);
+                    rSubKey = rSubKey.OpenSubKey(regK.ToString().Replace(rHiveNodeName + "\\", "") + "\\" + subKey);
                 }
                 catch { continue; }
                 if (rSubKey == null) continue;

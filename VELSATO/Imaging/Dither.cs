@@ -28,8 +28,6 @@ namespace VELSATO.Imaging
             int Gruen = 0;
             int Blau = 0;
             int Grau = 0;
-            Bitmap Zwischenbild = new Bitmap(Breite, Hoehe);
-            Bitmap Zwischenbild2 = new Bitmap(Breite, Hoehe);
             // Histogram of grey values; GrauBerechnen returns 0..255 for 0..255 channels, so the
             // index stays in range.
             double[] Graustufen = new double[256];
@@ -223,8 +221,6 @@ namespace VELSATO.Imaging
                     Monobild.SetPixel(nSpalte, nZeile, Farbewahl);
                 }
             }
-            Zwischenbild.Dispose();
-            Zwischenbild2.Dispose();
             return Monobild;
         }
         //

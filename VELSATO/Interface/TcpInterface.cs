@@ -206,12 +206,12 @@ namespace VELSATO.Interface
 				}
 
 
-				byte[] buffer2 = new byte[iBytesToSend];
-				System.Buffer.BlockCopy(bDataToSend, 0, buffer2, 0, iBytesToSend);
+				byte[] bSendBuffer = new byte[iBytesToSend];
+				System.Buffer.BlockCopy(bDataToSend, 0, bSendBuffer, 0, iBytesToSend);
 
 				try
 				{
-					iRetVal = SendDataPacket(ref buffer2, iBytesToSend);
+					iRetVal = SendDataPacket(ref bSendBuffer, iBytesToSend);
 				}
 				catch (Exception ex)
 				{
@@ -258,12 +258,12 @@ namespace VELSATO.Interface
 				}
 
 
-				byte[] buffer2 = new byte[iBytesToSend];
-				System.Buffer.BlockCopy(bDataToSend, 0, buffer2, 0, iBytesToSend);
+				byte[] bSendBuffer = new byte[iBytesToSend];
+				System.Buffer.BlockCopy(bDataToSend, 0, bSendBuffer, 0, iBytesToSend);
 
 				try
 				{
-					iRetVal = SendDataPacket(ref buffer2, iBytesToSend);
+					iRetVal = SendDataPacket(ref bSendBuffer, iBytesToSend);
 				}
 				catch (Exception ex)
 				{
@@ -305,12 +305,12 @@ namespace VELSATO.Interface
 
 			if (_IsOpen && (_NetStream != null))
 			{
-				byte[] buffer2 = new byte[iBytesToSend];
-				System.Buffer.BlockCopy(bDataToSend, 0, buffer2, 0, iBytesToSend);
+				byte[] bSendBuffer = new byte[iBytesToSend];
+				System.Buffer.BlockCopy(bDataToSend, 0, bSendBuffer, 0, iBytesToSend);
 
 				try
 				{
-					iRetVal = SendDataPacket(ref buffer2, iBytesToSend);
+					iRetVal = SendDataPacket(ref bSendBuffer, iBytesToSend);
 				}
 				catch (Exception ex)
 				{
@@ -350,23 +350,23 @@ namespace VELSATO.Interface
 			int iSendAttemptCounter = 0;
 			int iBytesLeftInSendBuffer = iBytesToSend;
 			int iBufferStart = 0;
-			byte[] buffer2 = null;
+			byte[] bPacket = null;
 			try
 			{
 				while (true)
 				{
 					if (iBytesLeftInSendBuffer < 1000)
 					{
-						buffer2 = new byte[iBytesLeftInSendBuffer];
-						System.Buffer.BlockCopy(SendBuffer, iBufferStart, buffer2, 0, iBytesLeftInSendBuffer);
-						_NetStream.Write(buffer2, 0, iBytesLeftInSendBuffer);
+						bPacket = new byte[iBytesLeftInSendBuffer];
+						System.Buffer.BlockCopy(SendBuffer, iBufferStart, bPacket, 0, iBytesLeftInSendBuffer);
+						_NetStream.Write(bPacket, 0, iBytesLeftInSendBuffer);
 					}
 					else
 					{
-						buffer2 = new byte[1000];
-						System.Buffer.BlockCopy(SendBuffer, iBufferStart, buffer2, 0, 1000);
+						bPacket = new byte[1000];
+						System.Buffer.BlockCopy(SendBuffer, iBufferStart, bPacket, 0, 1000);
 												
-						_NetStream.Write(buffer2, 0, 1000);										
+						_NetStream.Write(bPacket, 0, 1000);										
 					}
 
 					iBufferStart += 1000;
@@ -440,7 +440,6 @@ namespace VELSATO.Interface
 
 			// a new buffer for each reply, so a delivered one is not written again
 			if (_mBytesReceivedUntilNow == 0) _ReadBuffer = new byte[4096];
-			byte[] buffer2 = _ReadBuffer;
 			if (!mTimeout)
 			{
 				if (_mBytesToReceive != 0)
@@ -467,7 +466,7 @@ namespace VELSATO.Interface
 
 						try
 						{
-							BytesRead = _NetStream.Read(buffer2, _mBytesReceivedUntilNow, 1);							
+							BytesRead = _NetStream.Read(_ReadBuffer, _mBytesReceivedUntilNow, 1);							
 						}
 						catch
 						{
@@ -489,11 +488,11 @@ namespace VELSATO.Interface
 							{
 								// For '\r'-terminated replies, the reported length includes the
 								// '\r'.
-								if (buffer2[_mBytesReceivedUntilNow - 1] == '\r')
+								if (_ReadBuffer[_mBytesReceivedUntilNow - 1] == '\r')
 								{
 									_mBytesToReceive = 0;
 									_mBytesReceivedUntilNow = 0;
-									DoDataReceived(iBytesToReceive, iBytesReceived, buffer2, false);
+									DoDataReceived(iBytesToReceive, iBytesReceived, _ReadBuffer, false);
 									break;
 								}
 							}
@@ -502,7 +501,7 @@ namespace VELSATO.Interface
 						{
 							_mBytesToReceive = 0;
 							_mBytesReceivedUntilNow = 0;
-							DoDataReceived(iBytesToReceive, iBytesToReceive, buffer2, false);
+							DoDataReceived(iBytesToReceive, iBytesToReceive, _ReadBuffer, false);
 							break;
 						}
 					}
@@ -514,7 +513,7 @@ namespace VELSATO.Interface
 					ClosePort();
 					DoLogging("ERROR_EXCEPTION: Send Answer with 0 Bytes and error-flag!");					
 					// A read failure closes the port and reports an error with 0 bytes.
-					DoDataReceived(0, 0, buffer2, true);
+					DoDataReceived(0, 0, _ReadBuffer, true);
 				}
 
 			}
@@ -533,7 +532,7 @@ namespace VELSATO.Interface
 
 				DoLogging("TCP Timeout");
 				DoLogging("TCP Timeout: Send Answer with 0 Bytes and error-flag!");
-				DoDataReceived(0, 0, buffer2, true);
+				DoDataReceived(0, 0, _ReadBuffer, true);
 			}
 			Monitor.Exit(_ReadLock);
 		}

@@ -520,12 +520,12 @@ namespace VELSATO.Interface
                         }
                         if (retValue == ERROR_SUCCESS)
                         {
-                            byte[] bData2 = new byte[4096];
-                            int iBytesReadUntilSeperator = RingBuffer.ReadDataUntilSeperator(ref  bData2, 0x0d);
+                            byte[] bAnswer = new byte[4096];
+                            int iBytesReadUntilSeperator = RingBuffer.ReadDataUntilSeperator(ref  bAnswer, 0x0d);
 
                             if (iBytesReadUntilSeperator > 0)
                             {
-                                DoDataReceived(-1, iBytesReadUntilSeperator, bData2, false);
+                                DoDataReceived(-1, iBytesReadUntilSeperator, bAnswer, false);
                                 bWaitForTimeout = false;
                             }
                         }

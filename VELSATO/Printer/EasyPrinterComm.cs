@@ -1392,8 +1392,8 @@ namespace VELSATO.Printer
             // Crops the band from CARD_HEIGHT - iMaxY down to the lowest placed bitmap. The canvas
             // is flipped vertically, so card Y grows upward in bitmap coordinates. Example: iMinY
             // 200 and iMaxY 500 give a rectangle starting at row 650 with height 300.
-            Bitmap rectBmp2 = _PrintDC.Clone(new Rectangle(0, CARD_HEIGHT - iMaxY, (int)maxWidth, iHeight), _PrintDC.PixelFormat);
-            Bitmap rectBmp = CopyToBpp(rectBmp2, 1);
+            Bitmap rectBmpRgb = _PrintDC.Clone(new Rectangle(0, CARD_HEIGHT - iMaxY, (int)maxWidth, iHeight), _PrintDC.PixelFormat);
+            Bitmap rectBmp = CopyToBpp(rectBmpRgb, 1);
 
             byte[] buffer = null;
             int width = 0;

@@ -99,9 +99,9 @@ namespace VELSATO.Printer
                     sLine = sr.ReadLine();
                     // Each line is parsed as it is read; a malformed line throws and stops
                     // loading, leaving earlier lines in the list.
-                    IntelHexFileLine sr2 = new IntelHexFileLine(sLine);
-                    _Is32BitAdress |= sr2.Is32BitAddress;
-                    _HexFileLines.Add(sr2);
+                    IntelHexFileLine hexLine = new IntelHexFileLine(sLine);
+                    _Is32BitAdress |= hexLine.Is32BitAddress;
+                    _HexFileLines.Add(hexLine);
                     System.Threading.Thread.Sleep(0);
                 }
             }

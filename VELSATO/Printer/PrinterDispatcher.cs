@@ -286,10 +286,10 @@ namespace VELSATO.Printer
         public int ReadDirectionDetection()
         {
             // The direction string read here is discarded.
-            string strDish = "";
+            string strDirection = "";
 
             if (printer == null) return -1;
-            return printer.ReadDirectionDetection(ref strDish);
+            return printer.ReadDirectionDetection(ref strDirection);
         }
 
         /// <summary>
