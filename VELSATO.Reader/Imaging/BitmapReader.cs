@@ -63,11 +63,11 @@ namespace VELSATO.Imaging {
         // image; its size minus 4 bytes of pixel row is taken as the header length.
         Bitmap bmpMini = bmpInput.Clone(new Rectangle(0, 0, 1, 1), bmpInput.PixelFormat);
 
-        MemoryStream ms1 = new MemoryStream();
-        bmpMini.Save(ms1, ImageFormat.Bmp);
-        int iHeaderLen = (int)(ms1.Length - 4);
-        ms1.Close();
-        ms1.Dispose();
+        MemoryStream msMini = new MemoryStream();
+        bmpMini.Save(msMini, ImageFormat.Bmp);
+        int iHeaderLen = (int)(msMini.Length - 4);
+        msMini.Close();
+        msMini.Dispose();
         bmpMini.Dispose();
 
         MemoryStream ms = new MemoryStream();

@@ -12,20 +12,17 @@ namespace VELSATO.Imaging
         public int[,] DitheringArray;
         public Bitmap Dithering(Bitmap Orginalbild, Ditheringalgorithm lDithering)
         {
-            // Bildbreite holds the height and Bildhöhe the width. DitheringArray is indexed [y,
-            // x], meaning row then column.
-            int Bildbreite = Orginalbild.Height;
-            int Bildhöhe = Orginalbild.Width;
-            DitheringArray = new int[Bildbreite,Bildhöhe];
+            // DitheringArray is indexed [y, x], meaning row then column.
+            int Bildhöhe = Orginalbild.Height;
+            int Bildbreite = Orginalbild.Width;
+            DitheringArray = new int[Bildhöhe,Bildbreite];
 
             int X, Y;
 
-            Bitmap newImage = new Bitmap(Bildhöhe, Bildbreite);
+            Bitmap newImage = new Bitmap(Bildbreite, Bildhöhe);
 
             int R, G, B;
             int tGray;
-            Bitmap DitheringBild = new Bitmap(Bildhöhe,Bildbreite);
-            Bitmap DitheringBild2 = new Bitmap(Bildhöhe,Bildbreite);
 
             double[] tGrayHist = new double[256];
             int i;
@@ -34,9 +31,9 @@ namespace VELSATO.Imaging
                 tGrayHist[i] = 0;
             }
             //Graustufen-Histogramm wird erstellt:
-            for (X = 0; X < Bildhöhe; X++)
+            for (X = 0; X < Bildbreite; X++)
             {
-                for (Y = 0; Y < Bildbreite; Y++)
+                for (Y = 0; Y < Bildhöhe; Y++)
                 {
                     Color Farbe = Orginalbild.GetPixel(X,Y);
                     R = Farbe.R;
@@ -64,7 +61,7 @@ namespace VELSATO.Imaging
                     maxGray = i;
                 }
             }
-            MeanGray = MeanGray / (Bildhöhe * Bildbreite);
+            MeanGray = MeanGray / (Bildbreite * Bildhöhe);
             // Stretches minGray..maxGray onto 0..255. Example: min 50 and max 200 give Faktor 1.7,
             // so gray 125 becomes (125-50)*1.7 = 127.5, stored as 127.
             // An image of one gray value has nothing to stretch and keeps its values.
@@ -75,9 +72,9 @@ namespace VELSATO.Imaging
                 minGray = 0;
             }
             //Kontrast verstärken
-            for (X = 0; X < Bildhöhe; X++)
+            for (X = 0; X < Bildbreite; X++)
             {
-                for (Y = 0; Y < Bildbreite; Y += 1)
+                for (Y = 0; Y < Bildhöhe; Y += 1)
                 {
                     double Tmp = DitheringArray[Y,X] - minGray;
                     Tmp = Tmp * Faktor;
@@ -104,23 +101,23 @@ namespace VELSATO.Imaging
             if (lDithering == Ditheringalgorithm.FloydSteinberg)
             {
                 XStart = 0;
-                XEnd = Bildbreite - 1;
+                XEnd = Bildhöhe - 1;
                 YStart = 1;
-                YEnd = Bildhöhe - 1;
+                YEnd = Bildbreite - 1;
             }
             else if (lDithering == Ditheringalgorithm.Fans)
             {
                 XStart = 0;
-                XEnd = Bildbreite - 1;
+                XEnd = Bildhöhe - 1;
                 YStart = 2;
-                YEnd = Bildhöhe - 1;
+                YEnd = Bildbreite - 1;
             }
             else
             {
                 XStart = 0;
-                XEnd = Bildbreite - 2;
+                XEnd = Bildhöhe - 2;
                 YStart = 2;
-                YEnd = Bildhöhe - 2;
+                YEnd = Bildbreite - 2;
             }
             // Row by row, left to right. Error only moves right or into lower rows, so finished
             // pixels are never changed again.
@@ -134,9 +131,9 @@ namespace VELSATO.Imaging
             //Werte in Image übernehmen
             Color lColorBlack = Color.FromArgb(0, 0, 0);
             Color lColorWhite = Color.FromArgb(255, 255, 255);
-            for (Y = 0; Y < Bildhöhe; Y++)
+            for (Y = 0; Y < Bildbreite; Y++)
             {
-                for (X = 0; X < Bildbreite; X++)
+                for (X = 0; X < Bildhöhe; X++)
                 {
                     Color lColor;
                     // After quantising, 0 means black and 255 white; a pixel never quantised is
