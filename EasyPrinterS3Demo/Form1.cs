@@ -130,14 +130,12 @@ namespace EasyPrinterS3Demo
             grpDithering.Tag = ApplicationState.CARD_IN_PRINTER;
             _ControlsToHandleEnables.Add(grpDithering);
 
-            // Phase 1
             interfaceSelection.Tag = ApplicationState.PRINTER_CLOSED;
             _ControlsToHandleEnables.Add(interfaceSelection);
 
             tabText.Tag = ApplicationState.CARD_IN_PRINTER;
             _ControlsToHandleEnables.Add(tabText);
 
-            // Phase 2
             parPrintEnergy.Tag = ApplicationState.PRINTER_OPEND | ApplicationState.CARD_IN_PRINTER;
             _ControlsToHandleEnables.Add(parPrintEnergy);
 
@@ -150,7 +148,6 @@ namespace EasyPrinterS3Demo
             tabValidation.Tag = ApplicationState.CARD_IN_PRINTER;
             _ControlsToHandleEnables.Add(tabValidation);
 
-            // Phase 3
             grpTransMode.Tag = ApplicationState.CARD_IN_PRINTER | ApplicationState.TRANSPARENTMODE_ON;
             _ControlsToHandleEnables.Add(grpTransMode);
 
@@ -1335,7 +1332,7 @@ namespace EasyPrinterS3Demo
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Button btnOpenPrinter;
-        private System.Windows.Forms.GroupBox grpPhase1;
+        private System.Windows.Forms.GroupBox grpPrinter;
         private System.Windows.Forms.Button btnClosePrinter;
         private System.Windows.Forms.Button btnEnablePrinter;
         private System.Windows.Forms.Timer timerStatus;
@@ -1548,7 +1545,7 @@ namespace EasyPrinterS3Demo
             this.txtMagnetcardData = new System.Windows.Forms.TextBox();
             this.btnMagnetcardRead = new System.Windows.Forms.Button();
             this.btnEnablePrinter = new System.Windows.Forms.Button();
-            this.grpPhase1 = new System.Windows.Forms.GroupBox();
+            this.grpPrinter = new System.Windows.Forms.GroupBox();
             this.btnReset = new System.Windows.Forms.Button();
             this.interfaceSelection = new InterfaceSelection();
             this.stateView = new StateView();
@@ -1592,7 +1589,7 @@ namespace EasyPrinterS3Demo
             this.grpPrintBarcode.SuspendLayout();
             this.tabMagnet.SuspendLayout();
             this.panel5.SuspendLayout();
-            this.grpPhase1.SuspendLayout();
+            this.grpPrinter.SuspendLayout();
             this.panel3.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.SuspendLayout();
@@ -2679,25 +2676,25 @@ namespace EasyPrinterS3Demo
             this.btnEnablePrinter.UseVisualStyleBackColor = true;
             this.btnEnablePrinter.Click += new System.EventHandler(this.btnEnablePrinter_Click);
             // 
-            // grpPhase1
+            // grpPrinter
             // 
-            this.grpPhase1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.grpPrinter.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.grpPhase1.Controls.Add(this.btnReset);
-            this.grpPhase1.Controls.Add(this.chkCardFromHopper);
-            this.grpPhase1.Controls.Add(this.interfaceSelection);
-            this.grpPhase1.Controls.Add(this.stateView);
-            this.grpPhase1.Controls.Add(this.btnEjectCard);
-            this.grpPhase1.Controls.Add(this.tabCardActions);
-            this.grpPhase1.Controls.Add(this.btnClosePrinter);
-            this.grpPhase1.Controls.Add(this.btnEnablePrinter);
-            this.grpPhase1.Controls.Add(this.btnOpenPrinter);
-            this.grpPhase1.Location = new System.Drawing.Point(220, 2);
-            this.grpPhase1.Name = "grpPhase1";
-            this.grpPhase1.Size = new System.Drawing.Size(509, 498);
-            this.grpPhase1.TabIndex = 6;
-            this.grpPhase1.TabStop = false;
+            this.grpPrinter.Controls.Add(this.btnReset);
+            this.grpPrinter.Controls.Add(this.chkCardFromHopper);
+            this.grpPrinter.Controls.Add(this.interfaceSelection);
+            this.grpPrinter.Controls.Add(this.stateView);
+            this.grpPrinter.Controls.Add(this.btnEjectCard);
+            this.grpPrinter.Controls.Add(this.tabCardActions);
+            this.grpPrinter.Controls.Add(this.btnClosePrinter);
+            this.grpPrinter.Controls.Add(this.btnEnablePrinter);
+            this.grpPrinter.Controls.Add(this.btnOpenPrinter);
+            this.grpPrinter.Location = new System.Drawing.Point(220, 2);
+            this.grpPrinter.Name = "grpPrinter";
+            this.grpPrinter.Size = new System.Drawing.Size(509, 498);
+            this.grpPrinter.TabIndex = 6;
+            this.grpPrinter.TabStop = false;
             // 
             // btnReset
             // 
@@ -2805,7 +2802,7 @@ namespace EasyPrinterS3Demo
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(738, 512);
             this.Controls.Add(this.panel3);
-            this.Controls.Add(this.grpPhase1);
+            this.Controls.Add(this.grpPrinter);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.pictureBox1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
@@ -2861,8 +2858,8 @@ namespace EasyPrinterS3Demo
             this.tabMagnet.ResumeLayout(false);
             this.panel5.ResumeLayout(false);
             this.panel5.PerformLayout();
-            this.grpPhase1.ResumeLayout(false);
-            this.grpPhase1.PerformLayout();
+            this.grpPrinter.ResumeLayout(false);
+            this.grpPrinter.PerformLayout();
             this.panel3.ResumeLayout(false);
             this.panel3.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
