@@ -1641,14 +1641,13 @@ namespace VELSATO.Components
             try
             {
                 _Port = new VELSATO.Interface.UsbInterface();
-                VELSATO.Interface.UsbInterface tmp = (VELSATO.Interface.UsbInterface)_Port;
-                tmp.Asyncron = false;
-                tmp.MinDataToRead = 0;
-                tmp.Parent = null;
-                tmp.Port = PortName;
+                _Port.Asyncron = false;
+                _Port.MinDataToRead = 0;
+                _Port.Parent = null;
+                _Port.Port = PortName;
                 // Every link type uses synchronous mode, a minimum read of 0 and a 2000 timeout,
                 // so the printer layer sees the same behaviour on each.
-                tmp.Timeout = 2000;
+                _Port.Timeout = 2000;
             }
             catch
             {
@@ -1666,12 +1665,11 @@ namespace VELSATO.Components
             try
             {
                 _Port = new VELSATO.Interface.WindriverInterface();
-                VELSATO.Interface.WindriverInterface tmp = (VELSATO.Interface.WindriverInterface)_Port;
-                tmp.Asyncron = false;
-                tmp.MinDataToRead = 0;
-                tmp.Parent = null;
-                tmp.Port = PortName;
-                tmp.Timeout = 2000;
+                _Port.Asyncron = false;
+                _Port.MinDataToRead = 0;
+                _Port.Parent = null;
+                _Port.Port = PortName;
+                _Port.Timeout = 2000;
             }
             catch
             {
@@ -1688,12 +1686,11 @@ namespace VELSATO.Components
             try
             {
                 _Port = new VELSATO.Interface.TcpInterface();
-                VELSATO.Interface.TcpInterface tmp = (VELSATO.Interface.TcpInterface)_Port;
-                tmp.Asyncron = false;
-                tmp.MinDataToRead = 0;
-                tmp.Parent = null;
-                tmp.Port = PortName;
-                tmp.Timeout = 2000;
+                _Port.Asyncron = false;
+                _Port.MinDataToRead = 0;
+                _Port.Parent = null;
+                _Port.Port = PortName;
+                _Port.Timeout = 2000;
             }
             catch
             {

@@ -399,7 +399,7 @@ namespace VELSATO.Printer
         /// </summary>
         /// <param name="Value">offset of 0.1mm</param>
         /// <returns>0 = OK, < 0 = error</returns>
-        public int SetFactoryCarPositionOffset(int Value)
+        public int SetFactoryCardPositionOffset(int Value)
         {
             if (printer == null) return -1;
             return printer.SetFactoryCardPositionOffset(Value);
@@ -410,7 +410,7 @@ namespace VELSATO.Printer
         /// </summary>
         /// <param name="Value">returned offset of 0.1mm</param>
         /// <returns>0 = OK, < 0 = error</returns>
-        public int GetFactoryCarPositionOffset(ref int Value)
+        public int GetFactoryCardPositionOffset(ref int Value)
         {
             if (printer == null) return -1;
             return printer.GetFactoryCardPositionOffset(ref Value);
