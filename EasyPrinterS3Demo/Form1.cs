@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using VELSATO.Components;
+using VELSATO.RFID;
 
 namespace EasyPrinterS3Demo
 {
@@ -200,8 +201,8 @@ namespace EasyPrinterS3Demo
         }
 
         /// <summary>
-        /// ERR_OK shows nothing, so callers may pass every result here. -1 and any code not listed
-        /// both give "Unknown Error!".
+        /// ERR_OK shows nothing, so callers may pass every result here. ERROR_UNKNOWN and any code
+        /// not listed both give "Unknown Error!".
         /// </summary>
         private void DoErrorMessage(Int16 ErrorNumber)
         {
@@ -210,54 +211,54 @@ namespace EasyPrinterS3Demo
                 case EasyPrinter.ERR_OK: // No Error
                     break;
 
-                case -1:
+                case (short)EasyPrinter.PrinterError.ERROR_UNKNOWN:
                     MessageBox.Show("Unknown Error!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -2: // Port not open
+                case (short)EasyPrinter.PrinterError.ERROR_PORT_NOT_OPEN: // Port not open
                     MessageBox.Show("The selected printer port could not be opened!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -3: // Port access failure
+                case (short)EasyPrinter.PrinterError.ERROR_PORT_NOT_AVAILABLE: // Port access failure
                     MessageBox.Show("The selected printer port is not available!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -4: // Port already open
+                case (short)EasyPrinter.PrinterError.ERROR_PORT_ALREADY_OPEN: // Port already open
                     MessageBox.Show("The selected printer port is already opened!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -5:
+                case (short)EasyPrinter.PrinterError.ERROR_MAGNET_DATA:
                     MessageBox.Show("Magnetic data coul not be read!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -6:
+                case (short)EasyPrinter.PrinterError.ERROR_BOOTLADER:
                     MessageBox.Show("Firmwareloading failed! Please try again with ROM Bootloader (serial connection only!)",
                         "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
 
-                case -1001: // Authentication failure
+                case (short)MifareErrors.AUTH_ERROR: // Authentication failure
                     MessageBox.Show("Authentication Error!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1002: // No contact to card
+                case (short)MifareErrors.NO_CARD: // No contact to card
                     MessageBox.Show("No card inserted!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1003: // Defective card
+                case (short)MifareErrors.DEFECTIVE_CARD: // Defective card
                     MessageBox.Show("Defective card inserted!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1004: // Reader is occupied by other application
+                case (short)MifareErrors.READER_IN_USE: // Reader is occupied by other application
                     MessageBox.Show("The reader is already in use!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1005: // Power up card failure
+                case (short)MifareErrors.NO_CARD_POWER: // Power up card failure
                     MessageBox.Show("Could not power up card!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1006: // Start up card failure
+                case (short)MifareErrors.CANT_STARTUP: // Start up card failure
                     MessageBox.Show("Could not startup card!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1007: // Error at reading card
+                case (short)MifareErrors.READ_ERROR: // Error at reading card
                     MessageBox.Show("Error at reading the card!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1008: // Error at writing card
+                case (short)MifareErrors.WRITE_ERROR: // Error at writing card
                     MessageBox.Show("Error at writing the card!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1009: // Card type not known
+                case (short)MifareErrors.UNKNOWN_CARD: // Card type not known
                     MessageBox.Show("Card type is not known!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
-                case -1010: // Key for operation not available
+                case (short)MifareErrors.KEY_NOT_AVAILABLE: // Key for operation not available
                     MessageBox.Show("Key for operation is not available!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
 
@@ -515,8 +516,8 @@ namespace EasyPrinterS3Demo
         }
 
         /// <summary>
-        /// PrintCard exceptions are shown and mapped to -1. On success the eject wait starts, but
-        /// only on the UI thread. The worker does its own eject polling.
+        /// PrintCard exceptions are shown and mapped to ERROR_UNKNOWN. On success the eject wait
+        /// starts, but only on the UI thread. The worker does its own eject polling.
         /// </summary>
         private Int16 StartPrint(bool bfPartnerThread = false)
         {
@@ -529,7 +530,7 @@ namespace EasyPrinterS3Demo
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                ret = -1;
+                ret = (short)EasyPrinter.PrinterError.ERROR_UNKNOWN;
             }
 
             if (ret == EasyPrinter.ERR_OK)

@@ -109,7 +109,7 @@ namespace EasyPrinterS3Demo
                 block = Convert.ToByte(_szAPDUParam.Substring(0,2),16);
                 keyType = Convert.ToByte(_szAPDUParam.Substring(2,2),16);
                 KeyNr = Convert.ToByte(_szAPDUParam.Substring(4,2),16);
-            } catch { errorPrg = -1007;}
+            } catch { errorPrg = (int)MifareErrors.READ_ERROR;}
 
             MifareChipReaderData chipData = new MifareChipReaderData();
             chipData.ClearKeys();
@@ -157,7 +157,7 @@ namespace EasyPrinterS3Demo
                 keyType = Convert.ToByte(_szAPDUParam.Substring(2,2),16);
                 KeyNr = Convert.ToByte(_szAPDUParam.Substring(4,2),16);
             } catch {
-                errorPrg = -1007;
+                errorPrg = (int)MifareErrors.READ_ERROR;
             }
 
             MifareChipReaderData chipData = new MifareChipReaderData();

@@ -83,8 +83,8 @@ namespace EasyPrinterS3Demo
 
         private void RearrangeCheckboxes()
         {
-            int CheckBoxBreit;
-            int CheckBoxLeft;
+            int Spaltenbreite;
+            int CheckBoxBreite;
             int LeftBorder;
             int Border;
             int CheckboxCounter;
@@ -95,14 +95,14 @@ namespace EasyPrinterS3Demo
             bool TopPosHigh;
 
             //Spaltenbreite in Groupbox berechnen
-            CheckBoxBreit = grpState.Width / 4;
+            Spaltenbreite = grpState.Width / 4;
 
             //Breite Checkbox in die Spaltenbreite anpassen
             Border = 5;
             // Four columns of two boxes, each box 10 px narrower than its column. E.g. group width
             // 482: column 120, box 110, lefts 5, 125, 245, 365.
             LeftBorder = Border;
-            CheckBoxLeft = CheckBoxBreit - (Border * 2);
+            CheckBoxBreite = Spaltenbreite - (Border * 2);
 
             CheckboxCounter = 0;
             LeftPosMode = LeftBorder;
@@ -113,13 +113,13 @@ namespace EasyPrinterS3Demo
                 //Left-Position berechnen
                 chkBox.Left = LeftPosMode;
                 //Width
-                chkBox.Width = CheckBoxLeft;
+                chkBox.Width = CheckBoxBreite;
 
                 //Nach jeweils 2 Checkboxen in die nächste Spalte wechseln
                 CheckboxCounter++;
                 if((CheckboxCounter % 2) == 0)
                 {
-                    LeftPosMode = LeftPosMode + Border * 2 + CheckBoxLeft;
+                    LeftPosMode = LeftPosMode + Border * 2 + CheckBoxBreite;
                 }
 
             }
