@@ -1216,11 +1216,9 @@ namespace VELSATO.Printer
             if (_comPort != null && _comPort.IsOpen)
             {
                 strCommand = "";
-                // The high byte is shifted by CXM_PRINTING_IN_PROGRESS, whose value is 0x10, so it
-                // is a shift by 16. The step count goes out as three raw bytes, most significant
-                // first. For example, iSteps = 0x012345 sends 0x01, 0x23, 0x45. Bits above 24 are
-                // dropped by the mask.
-                strCommand = '\x1B' + "j" + (char)((iSteps & 0xFF0000) >> CXM_PRINTING_IN_PROGRESS) +
+                // The step count goes out as three raw bytes, most significant first. For example,
+                // iSteps = 0x012345 sends 0x01, 0x23, 0x45. Bits above 24 are dropped by the mask.
+                strCommand = '\x1B' + "j" + (char)((iSteps & 0xFF0000) >> 16) +
                             (char)((iSteps & 0x00FF00) >> 8) + (char)((iSteps & 0x0000FF));
                 iRetVal = DataToSend(strCommand, strCommand.Length, 0, 0);
             }
@@ -1247,10 +1245,9 @@ namespace VELSATO.Printer
             if (_comPort != null && _comPort.IsOpen)
             {
                 strCommand = "";
-                // Same three-byte, big-endian step encoding as MoveCardForward, including the
-                // shift by 16 through CXM_PRINTING_IN_PROGRESS (0x10). For example, iSteps = 300
-                // (0x00012C) sends 0x00, 0x01, 0x2C.
-                strCommand = '\x1B' + "k" + (char)((iSteps & 0xFF0000) >> CXM_PRINTING_IN_PROGRESS) +
+                // Same three-byte, big-endian step encoding as MoveCardForward. For example,
+                // iSteps = 300 (0x00012C) sends 0x00, 0x01, 0x2C.
+                strCommand = '\x1B' + "k" + (char)((iSteps & 0xFF0000) >> 16) +
                             (char)((iSteps & 0x00FF00) >> 8) + (char)((iSteps & 0x0000FF));
                 iRetVal = DataToSend(strCommand, strCommand.Length, 0, 0);
             }

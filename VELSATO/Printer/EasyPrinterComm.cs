@@ -1474,8 +1474,8 @@ namespace VELSATO.Printer
                     EndY = printArea.EndY;
             }
 
-            // The uint values can never be below PRINTSTART, so only the upper clamp to PRINTEND has any
-            // effect.
+            // The uint values can never be below PRINTSTART, so only the upper clamp to PRINTEND
+            // has any effect.
             StartY = StartY > PRINTEND ? PRINTEND : StartY < PRINTSTART ? PRINTSTART : StartY;
             EndY = EndY > PRINTEND ? PRINTEND : EndY < PRINTSTART ? PRINTSTART : EndY;
 
