@@ -76,15 +76,11 @@ namespace VELSATO.Components
         }
         public Int16 Open(string strPortName)
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.Open(strPortName);
-            return ret;
+            return (Int16)_Reader.Open(strPortName);
         }
         public Int16 Close()
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.Close();
-            return ret;
+            return (Int16)_Reader.Close();
         }
 
         /// <summary>
@@ -93,43 +89,32 @@ namespace VELSATO.Components
         /// </summary>
         public Int16 ReadChipCardNumber(ref string ChipCardNumber)
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.ReadChipCardNumber();
+            Int16 ret = (Int16)_Reader.ReadChipCardNumber();
             ChipCardNumber = _Reader.CardNrId;
             return ret;
         }
         public Int16 SetAuthentificationData(MifareChipReaderData ChipreaderData)
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.SetAuthentificationData(ChipreaderData);
-            return ret;
+            return (Int16)_Reader.SetAuthentificationData(ChipreaderData);
         }
         public Int16 AuthenticateToWrite(byte BlockNr, char KeyType, byte KeyNumber)
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.AuthenticateToWrite(BlockNr, KeyType, KeyNumber);
-            return ret;
+            return (Int16)_Reader.AuthenticateToWrite(BlockNr, KeyType, KeyNumber);
         }
         public Int16 AuthenticateToRead(byte BlockNr, char KeyType, byte KeyNumber)
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.AuthenticateToRead(BlockNr, KeyType, KeyNumber);
-            return ret;
+            return (Int16)_Reader.AuthenticateToRead(BlockNr, KeyType, KeyNumber);
         }
         /// <summary>
         /// The caller supplies bData. The Int16 block number and count widen to int unchanged.
         /// </summary>
         public Int16 Read(Int16 BlockNr, Int16 ByteCount, byte[] bData)
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.Read(BlockNr, ByteCount, bData);
-            return ret;
+            return (Int16)_Reader.Read(BlockNr, ByteCount, bData);
         }
         public Int16 Write(Int16 BlockNr, Int16 ByteCount, byte[] bData)
         {
-            Int16 ret = 0;
-            ret = (Int16)_Reader.Write(BlockNr, ByteCount, bData);
-            return ret;
+            return (Int16)_Reader.Write(BlockNr, ByteCount, bData);
         }
     }
 }

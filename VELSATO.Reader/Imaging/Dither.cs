@@ -158,8 +158,7 @@ namespace VELSATO.Imaging
         /// </summary>
         public static int GrauBerechnen(int rot, int gruen, int blau)
         {
-            float Grau = 0;
-            Grau = (float)(rot * 0.3f) + (float)(gruen * 0.59f) + (float)(blau * 0.11f);
+            float Grau = (float)(rot * 0.3f) + (float)(gruen * 0.59f) + (float)(blau * 0.11f);
             return (int)Grau;
         }
 

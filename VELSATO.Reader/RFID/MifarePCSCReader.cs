@@ -514,11 +514,11 @@ namespace VELSATO.RFID
                     if (KeyType == aKey.KeyType && KeyNumber == aKey.KeyNumber)
                     {
                         bKeyFound = true;
-                        byte[] TastenByte = new byte[6];
-                        Buffer.BlockCopy(aKey.KeyByte, 0, TastenByte, 0, 6);
+                        byte[] KeyBytes = new byte[6];
+                        Buffer.BlockCopy(aKey.KeyByte, 0, KeyBytes, 0, 6);
                         // The slot number in P2 is the key number. The key is copied to exactly
                         // six bytes.
-                        aLoadAuthKeyCommand = new CardCommandAPDU(0xFF, 0x82, 0x00, aKey.KeyNumber, TastenByte);
+                        aLoadAuthKeyCommand = new CardCommandAPDU(0xFF, 0x82, 0x00, aKey.KeyNumber, KeyBytes);
 
                         aLoadAuthKeyResponse = _aCard.SendCommand(aLoadAuthKeyCommand);
                         if (!aLoadAuthKeyResponse.IsSuccessful)
@@ -535,7 +535,7 @@ namespace VELSATO.RFID
                 if (!bKeyFound)
                 {
                     // Returned when no key matches. _ErrorState is not set in this case.
-                    iret = -1010;
+                    iret = (int)MifareErrors.KEY_NOT_AVAILABLE;
                 }
             }
             return iret;
