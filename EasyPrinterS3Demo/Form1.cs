@@ -316,9 +316,7 @@ namespace EasyPrinterS3Demo
 
         private void btnOpenPrinter_Click(object sender, EventArgs e)
         {
-            Int16 ret = 0;
-
-            ret = _EasyPrinter.OpenPrinter(interfaceSelection.PrinterPort);
+            Int16 ret = _EasyPrinter.OpenPrinter(interfaceSelection.PrinterPort);
             if (ret == EasyPrinter.ERR_OK)
             {
                 _State = ApplicationState.PRINTER_OPEND;
@@ -404,9 +402,7 @@ namespace EasyPrinterS3Demo
 
         private void btnEjectCard_Click(object sender, EventArgs e)
         {
-            Int16 ret = 0;
-
-            ret = _EasyPrinter.EjectCard();
+            Int16 ret = _EasyPrinter.EjectCard();
             if (ret == EasyPrinter.ERR_OK)
             {
                 _State = ApplicationState.WAIT_FOR_CARD_EJECTED;
