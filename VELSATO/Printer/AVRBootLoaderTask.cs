@@ -925,7 +925,7 @@ namespace VELSATO.Printer
                     }
                     else
                     {
-                        Bytes[0] = 0x0D;
+                        Bytes[0] = CR;
                         BytesRead = 1;
                     }
                    
@@ -941,7 +941,7 @@ namespace VELSATO.Printer
                     }
                     else
                     {
-                        Bytes[0] = 0x0D;
+                        Bytes[0] = CR;
                         BytesRead = 1;
                     }
                 }
