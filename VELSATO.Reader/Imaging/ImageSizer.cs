@@ -21,20 +21,19 @@ namespace VELSATO.Imaging {
       Size _NewHeightAndWidth = new System.Drawing.Size();
 
       try {
-        // The names are swapped: this is the width ratio and the next one the height ratio;
-        // dividing by the larger ratio fits the image inside both limits.
-        double dHeightFactor = (double)bmpOrg.Width / iMaxWidth;
-        double dWidthFactor = (double)bmpOrg.Height / iMaxHeight;
+        // Dividing by the larger ratio fits the image inside both limits.
+        double dWidthFactor = (double)bmpOrg.Width / iMaxWidth;
+        double dHeightFactor = (double)bmpOrg.Height / iMaxHeight;
 
         // Example: 800x600 into 400x400 gives ratios 2.0 and 1.5, so both sides are divided by
         // 2.0, giving 400x300.
-        if (dHeightFactor > dWidthFactor) {
-          _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
-          _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
-        }
-        else {
+        if (dWidthFactor > dHeightFactor) {
           _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dWidthFactor);
           _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dWidthFactor);
+        }
+        else {
+          _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
+          _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
         }
 
 
@@ -79,16 +78,16 @@ namespace VELSATO.Imaging {
 
         
         if (bError == false) { 
-          double dHeightFactor = (double)bmpOrg.Width / iMaxWidth;
-          double dWidthFactor = (double)bmpOrg.Height / iMaxHeight;
+          double dWidthFactor = (double)bmpOrg.Width / iMaxWidth;
+          double dHeightFactor = (double)bmpOrg.Height / iMaxHeight;
 
-          if (dHeightFactor > dWidthFactor) {
-            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
-            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
-          }
-          else {
+          if (dWidthFactor > dHeightFactor) {
             _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dWidthFactor);
             _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dWidthFactor);
+          }
+          else {
+            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
+            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
           }
         }
 
@@ -142,16 +141,16 @@ namespace VELSATO.Imaging {
 
         
         if (bError == false) { 
-          double dHeightFactor = (double)bmpOrg.Width / iMaxWidth;
-          double dWidthFactor = (double)bmpOrg.Height / iMaxHeight;
+          double dWidthFactor = (double)bmpOrg.Width / iMaxWidth;
+          double dHeightFactor = (double)bmpOrg.Height / iMaxHeight;
 
-          if (dHeightFactor > dWidthFactor) {
-            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
-            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
-          }
-          else {
+          if (dWidthFactor > dHeightFactor) {
             _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dWidthFactor);
             _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dWidthFactor);
+          }
+          else {
+            _NewHeightAndWidth.Width = (int)(bmpOrg.Width / dHeightFactor);
+            _NewHeightAndWidth.Height = (int)(bmpOrg.Height / dHeightFactor);
           }
         }
 
